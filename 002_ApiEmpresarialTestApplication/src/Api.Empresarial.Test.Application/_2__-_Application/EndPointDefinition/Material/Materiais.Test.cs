@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Mvc;
-using Api.Empresarial.Test.BaseTest.BaseUnitTest;
 using Api.Empresarial.Domain.Core.Interface.Service.Material;
 using Api.Empresarial.Domain.Material;
 using Api.Empresarial.Domain.Services.Material;
@@ -211,6 +210,40 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
         Assert.True(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
         Assert.Contains("Merge", notificationHandleSingle.Notifications.First().Key);
         Assert.Equal(204, notificationHandleSingle.StatusCode);
+    }
+
+    [Fact(DisplayName = "Delete registro por ID")]
+    private async void DeleteTest()
+    {
+        //Arange
+        base.SeedRepository(new MaterialDomain(), _quantidadeRegistrosDomain, null);
+
+        //Act
+        var iResult = await _materiaisEndPoint.Delete(MockRequest.Object, ConfigurationsTest, _serviceMaterial, 9);
+        var notificationHandleSingle = (Domain.Business.ValidateData.NotificationHandleSingle<MaterialDto>)iResult.GetObjectPropertyValues()["Value"];
+
+        //Assert
+        Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
+        Assert.Equal(200, notificationHandleSingle.StatusCode);
+        Assert.Null(await RepositoryTest.GetNoTracking(9));
+    }
+
+    [Fact(DisplayName = "Validar token assinado com outra chave")]
+    private async void TokenOutraChaveTest()
+    {
+        //Arange
+        var configuracaoOutraChave = new ConfigurationBuilder().AddConfiguration(ConfigurationsTest)
+            .AddInMemoryCollection(new Dictionary<string, string?> { ["Jwt:Key"] = new string('x', 64) }).Build();
+        var request = new Mock<HttpRequest>();
+        request.Setup(x => x.Headers.Authorization).Returns(new StringValues($"Bearer {TokenJwt.GenerateTokenJwt(configuracaoOutraChave, new List<(string, string)>())}"));
+
+        //Act
+        var iResult = await _materiaisEndPoint.Get(request.Object, ConfigurationsTest, _serviceMaterial, 3);
+        var notificationHandleSingle = (Domain.Business.ValidateData.NotificationHandleSingle<MaterialDto>)iResult.GetObjectPropertyValues()["Value"];
+
+        //Assert
+        Assert.Equal(401, notificationHandleSingle.StatusCode);
+        Assert.Null(notificationHandleSingle.Results);
     }
     #endregion Teste Validação
 }

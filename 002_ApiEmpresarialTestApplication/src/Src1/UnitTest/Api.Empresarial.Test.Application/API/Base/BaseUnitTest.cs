@@ -48,6 +48,8 @@ public abstract class BaseUnitTest
         return pathPresentation;
     }
 
+    internal static T DefinirValorPropriedadesRequeridas<T>(T objeto) where T : class => DefinirValorPropriedadesRequeridas<T>((object?)objeto);
+
     internal static T DefinirValorPropriedadesRequeridas<T>(object? objeto) where T : class
     {
         var propriedadesRequeridas = objeto?.GetType().GetProperties().Where(prop => prop.GetCustomAttributes(typeof(RequiredAttribute), false).Any() && !prop.GetCustomAttributes(typeof(KeyAttribute), false).Any()).ToList();

@@ -1,0 +1,6 @@
+namespace Api.Empresarial.Application.Dto.Interfaces
+{
+    public interface IDto
+    {
+    }
+}

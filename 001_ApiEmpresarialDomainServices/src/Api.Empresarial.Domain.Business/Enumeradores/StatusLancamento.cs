@@ -1,0 +1,9 @@
+namespace Api.Empresarial.Domain.Business.Enumeradores
+{
+    public enum StatusLancamento
+    {
+        Inativo,
+        Recebido,
+        Conciliado
+    }
+}

@@ -1,0 +1,8 @@
+namespace Api.Empresarial.Domain.Business.Enumeradores
+{
+    public enum TipoOperacao
+    {
+        Interna,
+        Credito
+    }
+}

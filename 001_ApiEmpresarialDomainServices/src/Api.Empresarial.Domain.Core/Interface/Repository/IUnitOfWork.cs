@@ -1,0 +1,7 @@
+namespace Api.Empresarial.Domain.Core.Interface.Repository
+{
+    public interface IUnitOfWork<T> where T : class
+    {
+        IRepositoryBase<T> Registros { get; }
+    }
+}

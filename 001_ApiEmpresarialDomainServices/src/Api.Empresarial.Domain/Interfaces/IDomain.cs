@@ -1,0 +1,6 @@
+namespace Api.Empresarial.Domain.Interfaces
+{
+    public interface IDomain
+    {
+    }
+}

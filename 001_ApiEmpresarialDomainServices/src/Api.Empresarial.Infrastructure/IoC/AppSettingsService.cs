@@ -1,0 +1,7 @@
+namespace Api.Empresarial.Infrastructure.IoC
+{
+    public static class AppSettingsService
+    {
+        public const string ArquivoAppSettingsPath = "appsettings.json";
+    }
+}
