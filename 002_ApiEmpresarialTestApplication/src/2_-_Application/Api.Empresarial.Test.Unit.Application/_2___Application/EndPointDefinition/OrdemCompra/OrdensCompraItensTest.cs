@@ -6,7 +6,6 @@ using Api.Empresarial.Domain.Business.ValidateData;
 using Api.Empresarial.Domain.OrdemCompra;
 using Api.Empresarial.Domain.Services.OrdemCompra;
 using Api.Empresarial.Infrastructure.Repository;
-using Api.Empresarial.Test.Application._1___Base;
 using Microsoft.AspNetCore.Mvc;
 using XAct;
 
@@ -65,6 +64,7 @@ namespace Api.Empresarial.Test.Application._2___Application.EndPointDefinition.O
         private protected override async void AddTest()
         {
             base.SeedRepository(new OrdemCompraItemDomain(), _quantidadeRegistrosDomain);
+            SeedRepository(new OrdemCompraDomain(), _quantidadeRegistrosDomain);
             
             var ordemCompraItemDto = DefinirValorPropriedadesRequeridas<OrdemCompraItemDto>(new OrdemCompraItemDto());
             
@@ -136,6 +136,21 @@ namespace Api.Empresarial.Test.Application._2___Application.EndPointDefinition.O
             var ordemCompraItem = await RepositoryTest.Get(7);
             
             Assert.Equal(valorAlterado, ordemCompraItem?.ValorTotal);
+        }
+
+        [Fact(DisplayName = "Add registro de OrdemCompra inexistente")]
+        private async void AddOrdemCompraInexistenteTest()
+        {
+            var ordemCompraItemDto = DefinirValorPropriedadesRequeridas<OrdemCompraItemDto>(new OrdemCompraItemDto());
+            ordemCompraItemDto.CodigoOrdemCompra = 999;
+
+            var actionResult = await _ordemCompraItemsEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceOrdemCompraItem,
+                ordemCompraItemDto);
+
+            var notification = (NotificationHandleSingle<OrdemCompraItemDto>)actionResult.GetObjectPropertyValues()["Value"];
+
+            Assert.Equal("ValidarRegrasNegocio", notification.Notifications.Single().Key);
+            Assert.Equal(400, notification.StatusCode);
         }
     }
 }

@@ -5,7 +5,6 @@ using Api.Empresarial.Domain;
 using Api.Empresarial.Domain.Business.ValidateData;
 using Api.Empresarial.Domain.OrdemProducao;
 using Api.Empresarial.Domain.Services.OrdemProducao;
-using Api.Empresarial.Test.Application._1___Base;
 using Microsoft.AspNetCore.Mvc;
 using XAct;
 

@@ -4,12 +4,12 @@ using System.Collections.Immutable;
 
 using Api.Empresarial.Application.EndPointDefinition.OrdemProducao;
 using Api.Empresarial.Application.Dto.OrdemProducao;
-using Api.Empresarial.Domain.Core.Interface.Collections;
 using Api.Empresarial.Domain.Core.Interface.Repository;
 using Api.Empresarial.Domain.Core.Interface.Service.OrdemProducao;
 using Api.Empresarial.Domain.OrdemProducao;
 using Api.Empresarial.Domain.Services.OrdemProducao;
 using Api.Empresarial.Infrastructure.Repository;
+using Dto = Api.Empresarial.Application.Dto;
 
 namespace Api.Empresarial.Test.Application._2___Application.EndPointDefinition.OrdemProducao
 {

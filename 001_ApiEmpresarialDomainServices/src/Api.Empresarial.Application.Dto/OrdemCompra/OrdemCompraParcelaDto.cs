@@ -1,0 +1,14 @@
+using System.ComponentModel.DataAnnotations;
+using Api.Empresarial.Application.Dto.Interfaces;
+
+namespace Api.Empresarial.Application.Dto.OrdemCompra
+{
+    public class OrdemCompraParcelaDto : IDto
+    {
+        [Key]
+        public int CodigoId { get; set; }
+        [Required]
+        public int? CodigoOrdemCompra { get; set; }
+        public decimal? ValorParcela { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using Api.Empresarial.Application.Dto.OrdemCompra;
+using Api.Empresarial.Domain.Core.Interface.Repository;
+using Api.Empresarial.Domain.Core.Interface.Service.OrdemCompra;
+using Api.Empresarial.Domain.OrdemCompra;
+using Api.Empresarial.Domain.Services.Base;
+using AutoMapper;
+using Microsoft.Extensions.Configuration;
+
+namespace Api.Empresarial.Domain.Services.OrdemCompra
+{
+    public class ServiceOrdemCompraParcela : ServiceBaseFilho<OrdemCompraParcelaDomain, OrdemCompraParcelaDto, OrdemCompraDomain>, IServiceOrdemCompraParcela
+    {
+        public ServiceOrdemCompraParcela(IConfiguration configuration, IMapper mapper, IUnitOfWork<OrdemCompraParcelaDomain> unitOfWork, IUnitOfWork<OrdemCompraDomain> unitOfWorkPai)
+            : base(configuration, mapper, unitOfWork, unitOfWorkPai, x => x.CodigoOrdemCompra)
+        {
+        }
+    }
+}
