@@ -18,3 +18,7 @@ global using Api.Empresarial.Domain.Services.Base;
 global using Api.Empresarial.Infrastructure.Context;
 global using Api.Empresarial.Infrastructure.IoC;
 global using Api.Empresarial.Infrastructure.Repository;
+global using Api.Empresarial.Application.Dto.NotasFiscais.NotaCompra;
+global using Api.Empresarial.Application.EndPointDefinition.NotasFiscais.NotaCompra;
+global using Api.Empresarial.Domain.NotasFiscais.NotaCompra;
+global using Api.Empresarial.Domain.Services.NotasFiscais.NotaCompra;

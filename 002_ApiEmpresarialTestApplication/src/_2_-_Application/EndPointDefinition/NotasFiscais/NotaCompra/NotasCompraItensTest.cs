@@ -91,7 +91,7 @@ public sealed class NotasCompraItensTest : BaseEndPointUnitTest<NotaCompraItemDo
         //Act
         var getAllResult = await _notaCompraItemEndPoint.GetAll(MockRequest.Object,
             ConfigurationsTest,
-            _serviceNotaCompraItem, pageNumber: 1
+            _serviceNotaCompraItem, page: 1
         );
 
         // Assert

@@ -4,7 +4,6 @@ using Api.Empresarial.Application.EndPointDefinition.NotasFiscais.NotaVenda;
 using Api.Empresarial.Domain;
 using Api.Empresarial.Domain.Business.ValidateData;
 using Api.Empresarial.Domain.Core.Interface.Service.NotasFiscais.NotaVenda;
-using Api.Empresarial.Domain.Core.Interface.Validator;
 using Api.Empresarial.Domain.NotasFiscais.NotaVenda;
 using Api.Empresarial.Domain.Services.NotasFiscais.NotaVenda;
 
@@ -43,7 +42,7 @@ public sealed class NotasVendaFormasPagamentoTest : BaseEndPointUnitTest<NotaVen
         IResult result = await _NotaVendaPagamentoEndPoint.Get(this.MockRequest.Object,
                                                            this.ConfigurationsTest,
                                                            _serviceNotaVendaPagamento,
-                                                           idRecurso: 3);
+                                                           id: 3);
 
         var okResult = new OkObjectResult(result);
         NotificationHandleSingle<NotaVendaPagamentoDto> notificationHandleSingle = (NotificationHandleSingle<NotaVendaPagamentoDto>)okResult.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
@@ -136,7 +135,7 @@ public sealed class NotasVendaFormasPagamentoTest : BaseEndPointUnitTest<NotaVen
     private protected override async void PatchTest()
     {
         // Definir quantidade de registros salvos no banco de dados relacionado a classe de domínio que esta sendo testada
-        SeedRepository(new NotaVendaPagamentoDomain(), _quantidadeRegistrosDomain, excluirCampos: "CodigoLancamento");
+        SeedRepository(new NotaVendaPagamentoDomain(), _quantidadeRegistrosDomain, nomeChaveTabelaPai: "CodigoLancamento");
         base.SeedRepository(new NotaVendaDomain(), _quantidadeRegistrosDomain);
 
         var arrayPartialDto = new PartialDto[] {

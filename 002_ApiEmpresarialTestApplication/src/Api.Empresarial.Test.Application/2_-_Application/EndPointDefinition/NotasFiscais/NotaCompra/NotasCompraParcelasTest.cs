@@ -77,6 +77,7 @@ public sealed class NotasCompraParcelasTest : BaseEndPointUnitTest<NotaCompraPar
     private protected override async void AlterTest()
     {
         SeedRepository(new NotaCompraParcelaDomain(), _quantidadeRegistrosDomain);
+        SeedRepository(new NotaCompraDomain(), _quantidadeRegistrosDomain);
 
         NotaCompraParcelaDto dtoAlterar = DefinirValorPropriedadesRequeridas(new NotaCompraParcelaDto());
         dtoAlterar.ValorParcela = 13.05m;

@@ -11,7 +11,6 @@ using Microsoft.AspNetCore.Mvc;
 using System.Linq;
 using Xunit;
 using XAct;
-using Api.Empresarial.Test.Application._2___Application.ClassBase;
 
 namespace Api.Empresarial.Test.Application._2___Application.EndPointDefinition.NotasFiscais.NotaVenda
 {
@@ -37,7 +36,7 @@ namespace Api.Empresarial.Test.Application._2___Application.EndPointDefinition.N
 
             //Act
             var resultDto = await _NotaVendaItemEndPoint.Get(MockRequest.Object, ConfigurationsTest, _serviceNotaVendaItem
-                , codigoResultado: _quantidadeRegistrosDomain / 3);
+                , id: _quantidadeRegistrosDomain / 3);
 
             //Assert
             var objectResult = new OkObjectResult(resultDto);

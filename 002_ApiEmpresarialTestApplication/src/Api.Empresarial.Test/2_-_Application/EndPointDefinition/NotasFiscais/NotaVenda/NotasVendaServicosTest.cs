@@ -5,7 +5,6 @@ using Api.Empresarial.Domain;
 using Api.Empresarial.Domain.Business.ValidateData;
 using Api.Empresarial.Domain.NotasFiscais.NotaVenda;
 using Api.Empresarial.Domain.Services.NotasFiscais.NotaVenda;
-using Api.Empresarial.Test.Kernel;
 using Microsoft.AspNetCore.Mvc;
 using Moq;
 using XAct;

@@ -5,10 +5,6 @@ using Api.Empresarial.Domain;
 using Api.Empresarial.Domain.Business.Enumeradores;
 using Api.Empresarial.Domain.NotasFiscais.NotaVenda;
 using Api.Empresarial.Domain.Services.NotasFiscais.NotaVenda;
-using Api.Empresarial.Test.Application._1___Configure.Helper;
-using Api.Empresarial.Test.Application._2___Application.Bases.EndPointDefinition;
-using Api.Empresarial.Test.Application._2___Application.Bases.Identity;
-using Api.Empresarial.Test.Application._2___Application.Classes.Object;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Routing;
@@ -46,7 +42,7 @@ namespace Api.Empresarial.Test.Application._2___Application.EndPointDefinition.N
 
             Business.ValidateData.NotificationHandleSingle<NotaVendaDto> retorno =
                 (Business.ValidateData.NotificationHandleSingle<NotaVendaDto>)((Dictionary<string, object>)result.Value.GetObjectPropertyValues())
-                .First(x => x.Key == nameof(Business.ValidateData.NotificationHandleSingle<NotaVendaDto>.Value)).Value;
+                .First(x => x.Key == "Value").Value;
 
             Assert.False(retorno.ContainError, string.Join(Environment.NewLine, retorno.Notifications));
             Assert.Equal((int)StatusCodes.Status302Found, retorno.StatusCode);
@@ -61,7 +57,7 @@ namespace Api.Empresarial.Test.Application._2___Application.EndPointDefinition.N
 
             Business.ValidateData.NotificationHandleSingle<PageResultsDomain<NotaVendaDto>> retorno =
                 (Business.ValidateData.NotificationHandleSingle<PageResultsDomain<NotaVendaDto>>)((Dictionary<string, object>)result.Value.GetObjectPropertyValues())
-                .First(x => x.Key == nameof(Business.ValidateData.NotificationHandleSingle<PageResultsDomain<NotaVendaDto>>.Value)).Value;
+                .First(x => x.Key == "Value").Value;
 
             Assert.False(retorno.ContainError, string.Join(Environment.NewLine, retorno.Notifications));
             Assert.Equal((int)StatusCodes.Status302Found, retorno.StatusCode);
@@ -83,7 +79,7 @@ namespace Api.Empresarial.Test.Application._2___Application.EndPointDefinition.N
 
             Business.ValidateData.NotificationHandleSingle<NotaVendaDto> retorno =
                 (Business.ValidateData.NotificationHandleSingle<NotaVendaDto>)((Dictionary<string, object>)result.Value.GetObjectPropertyValues())
-                .First(x => x.Key == nameof(Business.ValidateData.NotificationHandleSingle<NotaVendaDto>.Value)).Value;
+                .First(x => x.Key == "Value").Value;
 
             Assert.False(retorno.ContainError, string.Join(Environment.NewLine, retorno.Notifications));
             Assert.Equal((int)StatusCodes.Status201Created, retorno.StatusCode);
@@ -104,7 +100,7 @@ namespace Api.Empresarial.Test.Application._2___Application.EndPointDefinition.N
 
             Business.ValidateData.NotificationHandleSingle<NotaVendaDto> retorno =
                 (Business.ValidateData.NotificationHandleSingle<NotaVendaDto>)((Dictionary<string, object>)result.Value.GetObjectPropertyValues())
-                .First(x => x.Key == nameof(Business.ValidateData.NotificationHandleSingle<NotaVendaDto>.Value)).Value;
+                .First(x => x.Key == "Value").Value;
 
             Assert.False(retorno.ContainError, string.Join(Environment.NewLine, retorno.Notifications));
             Assert.Equal((int)StatusCodes.Status202Accepted, retorno.StatusCode);
@@ -128,7 +124,7 @@ namespace Api.Empresarial.Test.Application._2___Application.EndPointDefinition.N
 
             Business.ValidateData.NotificationHandleSingle<NotaVendaDto> retorno =
                 (Business.ValidateData.NotificationHandleSingle<NotaVendaDto>)((Dictionary<string, object>)result.Value.GetObjectPropertyValues())
-                .First(x => x.Key == nameof(Business.ValidateData.NotificationHandleSingle<NotaVendaDto>.Value)).Value;
+                .First(x => x.Key == "Value").Value;
 
             Assert.False(retorno.ContainError, string.Join(Environment.NewLine, retorno.Notifications));
             Assert.Equal((int)StatusCodes.Status202Accepted, retorno.StatusCode);

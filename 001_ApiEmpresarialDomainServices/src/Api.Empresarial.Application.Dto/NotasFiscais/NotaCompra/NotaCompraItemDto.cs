@@ -1,0 +1,15 @@
+using System.ComponentModel.DataAnnotations;
+using Api.Empresarial.Application.Dto.Interfaces;
+
+namespace Api.Empresarial.Application.Dto.NotasFiscais.NotaCompra
+{
+    public class NotaCompraItemDto : IDto
+    {
+        [Key]
+        public int CodigoId { get; set; }
+        [Required]
+        public int? CodigoEntrada { get; set; }
+        [Required]
+        public decimal ValorDescontoItem { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using Api.Empresarial.Application.Dto.NotasFiscais.NotaCompra;
+using Api.Empresarial.Domain.Core.Interface.Repository;
+using Api.Empresarial.Domain.Core.Interface.Service.NotasFiscais.NotaCompra;
+using Api.Empresarial.Domain.NotasFiscais.NotaCompra;
+using Api.Empresarial.Domain.Services.Base;
+using AutoMapper;
+using Microsoft.Extensions.Configuration;
+
+namespace Api.Empresarial.Domain.Services.NotasFiscais.NotaCompra
+{
+    public class ServiceNotaCompraItem : ServiceBaseFilho<NotaCompraItemDomain, NotaCompraItemDto, NotaCompraDomain>, IServiceNotaCompraItem
+    {
+        public ServiceNotaCompraItem(IConfiguration configuration, IMapper mapper, IUnitOfWork<NotaCompraItemDomain> unitOfWork, IUnitOfWork<NotaCompraDomain> unitOfWorkPai)
+            : base(configuration, mapper, unitOfWork, unitOfWorkPai, x => x.CodigoEntrada)
+        {
+        }
+    }
+}

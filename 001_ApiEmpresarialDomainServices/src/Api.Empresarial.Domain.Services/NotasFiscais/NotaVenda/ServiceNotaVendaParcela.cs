@@ -1,0 +1,18 @@
+using Api.Empresarial.Application.Dto.NotasFiscais.NotaVenda;
+using Api.Empresarial.Domain.Core.Interface.Repository;
+using Api.Empresarial.Domain.Core.Interface.Service.NotasFiscais.NotaVenda;
+using Api.Empresarial.Domain.NotasFiscais.NotaVenda;
+using Api.Empresarial.Domain.Services.Base;
+using AutoMapper;
+using Microsoft.Extensions.Configuration;
+
+namespace Api.Empresarial.Domain.Services.NotasFiscais.NotaVenda
+{
+    public class ServiceNotaVendaParcela : ServiceBaseFilho<NotaVendaParcelaDomain, NotaVendaParcelaDto, NotaVendaDomain>, IServiceNotaVendaParcela
+    {
+        public ServiceNotaVendaParcela(IConfiguration configuration, IMapper mapper, IUnitOfWork<NotaVendaParcelaDomain> unitOfWork, IUnitOfWork<NotaVendaDomain> unitOfWorkPai)
+            : base(configuration, mapper, unitOfWork, unitOfWorkPai, x => x.CodigoLancamento)
+        {
+        }
+    }
+}

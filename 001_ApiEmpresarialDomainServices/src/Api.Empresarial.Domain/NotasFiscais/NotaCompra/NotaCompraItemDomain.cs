@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+using Api.Empresarial.Domain.Interfaces;
+
+namespace Api.Empresarial.Domain.NotasFiscais.NotaCompra
+{
+    public class NotaCompraItemDomain : IDomain
+    {
+        [Key]
+        public int CodigoId { get; set; }
+        public int? CodigoEntrada { get; set; }
+        public decimal ValorDescontoItem { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+using Api.Empresarial.Domain.Interfaces;
+
+namespace Api.Empresarial.Domain.NotasFiscais.NotaVenda
+{
+    public class NotaVendaItemDomain : IDomain
+    {
+        [Key]
+        public int CodigoId { get; set; }
+        public int? CodigoLancamento { get; set; }
+        public decimal? ValorUnitario { get; set; }
+    }
+}
