@@ -7,7 +7,6 @@ using Api.Empresarial.Domain.Core.Interface.Service.Orcamento;
 using Api.Empresarial.Domain.Orcamento;
 using Api.Empresarial.Domain.Services.Orcamento;
 using Api.Empresarial.Infrastructure.Repository;
-using Api.Empresarial.Test.Application._1___Base;
 using Microsoft.AspNetCore.Mvc;
 using Xunit;
 using XAct;
@@ -78,7 +77,7 @@ public sealed class OrcamentosServicosTest : BaseEndPointUnitTest<OrcamentoServi
     /// </summary>
     private protected override async void GetAllTest()
     {
-        SeedRepository<OrcamentoServicoDomain>(new OrcamentoServicoDomain(), _quantidadeRegistrosDomain);
+        SeedRepository(new OrcamentoServicoDomain(), _quantidadeRegistrosDomain);
 
         //Obtém o resultado esperado
         var statusCode = await _OrcamentoServicosEndPoint.GetAll(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoServico, 1);

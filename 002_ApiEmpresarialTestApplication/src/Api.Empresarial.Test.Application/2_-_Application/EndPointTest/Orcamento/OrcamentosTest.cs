@@ -6,7 +6,6 @@ using Api.Empresarial.Domain.Business.ValidateData;
 using Api.Empresarial.Domain.Core.Interface.Service.Orcamento;
 using Api.Empresarial.Domain.Orcamento;
 using Api.Empresarial.Domain.Services.Orcamento;
-using Api.Empresarial.Test.Application._1___Base;
 using Microsoft.AspNetCore.Mvc;
 using Xunit;
 using XAct;
@@ -77,7 +76,7 @@ public sealed class OrcamentosTest : BaseEndPointUnitTest<OrcamentoDomain, Orcam
     /// </summary>
     private protected override async void GetAllTest()
     {
-        SeedRepository<OrcamentoDomain>(new OrcamentoDomain(), _quantidadeRegistrosDomain);
+        SeedRepository(new OrcamentoDomain(), _quantidadeRegistrosDomain);
 
         //Obtém o resultado esperado
         var statusCode = await _orcamentosEndPoint.GetAll(MockRequest.Object, ConfigurationsTest, _serviceOrcamento, 1);

@@ -62,7 +62,7 @@ namespace Api.Empresarial.Test.Application._2___Application.EndPointDefinition.P
             //Arrange
             SeedRepository(new PedidoItemDomain(), _quantidadeRegistrosDomain);
             SeedRepository(new PedidoDomain(), _quantidadeRegistrosDomain);
-            var request = new PedidoItemDto().DefinirValorPropriedadesRequeridas();
+            var request = DefinirValorPropriedadesRequeridas(new PedidoItemDto());
 
             //Act
             var result = new OkObjectResult(await _pedidoItemsEndPoint.Add(MockRequest.Object, ConfigurationsTest, _servicePedidoItem, request));
@@ -81,7 +81,7 @@ namespace Api.Empresarial.Test.Application._2___Application.EndPointDefinition.P
             SeedRepository(new PedidoItemDomain(), _quantidadeRegistrosDomain);
             SeedRepository(new PedidoDomain(), _quantidadeRegistrosDomain);
             
-            var request = new PedidoItemDto().DefinirValorPropriedadesRequeridas();
+            var request = DefinirValorPropriedadesRequeridas(new PedidoItemDto());
             request.ValorBaseIpi = 1315 / 100m;
 
             //Act

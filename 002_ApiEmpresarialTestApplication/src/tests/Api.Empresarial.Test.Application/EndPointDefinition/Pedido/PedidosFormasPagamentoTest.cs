@@ -62,7 +62,7 @@ namespace Api.Empresarial.Test.Application._2___Application.EndPointDefinition.P
             //Arrange
             SeedRepository(new PedidoFormaPagamentoDomain(), _quantidadeRegistrosDomain);
             SeedRepository(new PedidoDomain(), _quantidadeRegistrosDomain);
-            var request = new PedidoFormaPagamentoDto().DefinirValorPropriedadesRequeridas();
+            var request = DefinirValorPropriedadesRequeridas(new PedidoFormaPagamentoDto());
 
             //Act
             var result = new OkObjectResult(await _pedidoFormaPagamentosEndPoint.Add(MockRequest.Object, ConfigurationsTest, _servicePedidoFormaPagamento, request));
@@ -81,7 +81,7 @@ namespace Api.Empresarial.Test.Application._2___Application.EndPointDefinition.P
             SeedRepository(new PedidoFormaPagamentoDomain(), _quantidadeRegistrosDomain);
             SeedRepository(new PedidoDomain(), _quantidadeRegistrosDomain);
 
-            var request = new PedidoFormaPagamentoDto().DefinirValorPropriedadesRequeridas();
+            var request = DefinirValorPropriedadesRequeridas(new PedidoFormaPagamentoDto());
             request.ValorValor = 1315 / 100m;
 
             //Act

@@ -1,0 +1,14 @@
+using System.ComponentModel.DataAnnotations;
+using Api.Empresarial.Application.Dto.Interfaces;
+
+namespace Api.Empresarial.Application.Dto.Orcamento
+{
+    public class OrcamentoParcelaDto : IDto
+    {
+        [Key]
+        public int CodigoId { get; set; }
+        [Required]
+        public int? CodigoOrcamento { get; set; }
+        public decimal? ValorParcela { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using Api.Empresarial.Application.Dto.Pedido;
+using Api.Empresarial.Domain.Core.Interface.Repository;
+using Api.Empresarial.Domain.Core.Interface.Service.Pedido;
+using Api.Empresarial.Domain.Pedido;
+using Api.Empresarial.Domain.Services.Base;
+using AutoMapper;
+using Microsoft.Extensions.Configuration;
+
+namespace Api.Empresarial.Domain.Services.Pedido
+{
+    public class ServicePedidoFormaPagamento : ServiceBaseFilho<PedidoFormaPagamentoDomain, PedidoFormaPagamentoDto, PedidoDomain>, IServicePedidoFormaPagamento
+    {
+        public ServicePedidoFormaPagamento(IConfiguration configuration, IMapper mapper, IUnitOfWork<PedidoFormaPagamentoDomain> unitOfWork, IUnitOfWork<PedidoDomain> unitOfWorkPai)
+            : base(configuration, mapper, unitOfWork, unitOfWorkPai, x => x.CodigoPedido)
+        {
+        }
+    }
+}

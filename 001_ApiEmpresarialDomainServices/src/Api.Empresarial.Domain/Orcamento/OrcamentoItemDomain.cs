@@ -1,0 +1,13 @@
+using System.ComponentModel.DataAnnotations;
+using Api.Empresarial.Domain.Interfaces;
+
+namespace Api.Empresarial.Domain.Orcamento
+{
+    public class OrcamentoItemDomain : IDomain
+    {
+        [Key]
+        public int CodigoId { get; set; }
+        public int? CodigoOrcamento { get; set; }
+        public decimal? ValorUnitario { get; set; }
+    }
+}
