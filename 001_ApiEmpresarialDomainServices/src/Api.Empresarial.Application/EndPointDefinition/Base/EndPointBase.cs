@@ -111,7 +111,8 @@ namespace Api.Empresarial.Application.EndPointDefinition.Base
             else if (notifications.StatusCode == 0)
                 notifications.DefinitionStatusCode((int)erro);
 
-            return Results.Ok(notifications);
+            // O código vai na resposta; um 204 não leva corpo, então o PATCH recusado responde 200 para não perder as notificações
+            return notifications.StatusCode == (int)CustomStatusCode.NoContent ? Results.Ok(notifications) : Results.Json(notifications, statusCode: notifications.StatusCode);
         }
     }
 }

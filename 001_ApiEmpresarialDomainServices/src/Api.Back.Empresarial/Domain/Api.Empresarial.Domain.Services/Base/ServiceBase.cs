@@ -5,6 +5,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Net.Http;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using Api.Empresarial.Application.Dto;
 using Api.Empresarial.Domain.Business.ValidateData;
@@ -29,6 +30,8 @@ namespace Api.Empresarial.Domain.Services.Base
         internal IConfiguration _configuration;
         internal IMapper _mapper;
         internal IUnitOfWork<Domain> _repository;
+        // Uma inclusão por vez em cada tabela: a chave do AddNoIdentity é lida e gravada sem que outra inclusão a tome
+        private static readonly SemaphoreSlim _travaChave = new SemaphoreSlim(1, 1);
         #region Construtores
         public ServiceBase(
             IConfiguration configuration,
@@ -438,6 +441,7 @@ namespace Api.Empresarial.Domain.Services.Base
 
         public async Task<NotificationHandleSingle<Dto>> AddNoIdentity(NotificationHandleSingle<Dto> notifications, Dto dto)
         {
+            await _travaChave.WaitAsync();
             try
             {
                 // Valida propriedades do DTO
@@ -447,8 +451,9 @@ namespace Api.Empresarial.Domain.Services.Base
                 {
                     var registro = await _repository.Registros.Add(_mapper.Map<Domain>(dto));
 
-                    // Obtém a quantidade de registros da tabela
-                    int lastId = await _repository.Registros.GetCount();
+                    // Obtém a maior chave da tabela: depois de uma exclusão a quantidade de registros já é uma chave usada
+                    var chave = typeof(Domain).GetProperties().FirstOrDefault(prop => prop.GetCustomAttributes(typeof(KeyAttribute), false).Any());
+                    int lastId = chave == null ? 0 : await _repository.Registros.Get(x => true).MaxAsync(x => (int?)EF.Property<int>(x, chave.Name)) ?? 0;
 
                     // Atualizar a chave primária manualmente
                     registro = UpdatePrimaryKeyManually(registro, lastId);
@@ -479,6 +484,10 @@ namespace Api.Empresarial.Domain.Services.Base
                 {
                     notifications.AddNotificationMessage(new Notification("InnerException", e.InnerException?.Message));
                 }
+            }
+            finally
+            {
+                _travaChave.Release();
             }
             return notifications;
         }

@@ -183,6 +183,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
         Assert.True(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
         Assert.Contains("ValidarRegrasNegocio", notificationHandleSingle.Notifications.First().Key); //Apenas a descrição do erro não é alterada ao alterar de idioma
         Assert.Equal(400, notificationHandleSingle.StatusCode);
+        Assert.Equal(400, ((IStatusCodeHttpResult)actionResult).StatusCode);
     }
 
     [Fact(DisplayName = "Validar proteção contra alteração de chave primária")]
@@ -210,6 +211,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
         Assert.True(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
         Assert.Contains("Merge", notificationHandleSingle.Notifications.First().Key);
         Assert.Equal(204, notificationHandleSingle.StatusCode);
+        Assert.Equal(200, ((IStatusCodeHttpResult)iResult).StatusCode);
     }
 
     [Fact(DisplayName = "Delete registro por ID")]

@@ -22,13 +22,14 @@ public sealed class ServiceBaseTest : BaseUnitTest
         _service = new ServiceBase<MaterialDomain, MaterialDto>(ConfigurationsTest, Builder.Services.BuildServiceProvider().GetService<IMapper>(), new UnitOfWork<MaterialDomain>(context));
     }
 
-    [Fact(DisplayName = "AddNoIdentity define a chave pela quantidade de registros")]
+    [Fact(DisplayName = "AddNoIdentity define a chave pela maior chave, sem repetir uma já usada")]
     public async Task AddNoIdentityTest()
     {
-        var notifications = await _service.AddNoIdentity(new NotificationHandleSingle<MaterialDto>(), new MaterialDto { CodigoTipoItem = "30", DescricaoMaterial = "Novo" });
+        var primeiro = await _service.AddNoIdentity(new NotificationHandleSingle<MaterialDto>(), new MaterialDto { CodigoTipoItem = "30", DescricaoMaterial = "Novo" });
+        var segundo = await _service.AddNoIdentity(new NotificationHandleSingle<MaterialDto>(), new MaterialDto { CodigoTipoItem = "40", DescricaoMaterial = "Outro" });
 
-        Assert.False(notifications.ContainError, string.Join(Environment.NewLine, notifications.Notifications));
-        Assert.Equal(4, notifications.Results.CodigoMaterial);
+        Assert.False(segundo.ContainError, string.Join(Environment.NewLine, segundo.Notifications));
+        Assert.Equal(new[] { 6, 7 }, new[] { primeiro.Results.CodigoMaterial, segundo.Results.CodigoMaterial });
     }
 
     [Fact(DisplayName = "GetAll com predicate retorna só os registros que o atendem")]
