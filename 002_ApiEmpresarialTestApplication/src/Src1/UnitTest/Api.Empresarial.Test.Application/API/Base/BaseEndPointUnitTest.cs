@@ -74,17 +74,17 @@ public abstract class BaseEndPointUnitTest<Domain, Dto> : BaseUnitTest
         var properties  = domain.GetType().GetProperties();
         PropertyInfo keyProperty = properties.Where(prop => prop.GetCustomAttributes(typeof(KeyAttribute), false).Any()).FirstOrDefault();
 
-        BaseEndPointUnitTest<Domain, Dto>.Seeds(domain, quantidadeRegistros, nomeChaveTabelaPai).ForEach(async x =>
+        BaseEndPointUnitTest<Domain, Dto>.Seeds(domain, quantidadeRegistros, nomeChaveTabelaPai).ForEach(x =>
         {
 
             int id = (int)keyProperty?.GetValue(x)!;
 
-            if ((await RepositoryTest.Get(id)) is null)
+            if (RepositoryTest.Get(id).GetAwaiter().GetResult() is null)
             {
                 try
                 {
-                    await RepositoryTest.Add(x);
-                    await RepositoryTest?.SaveChanges();
+                    RepositoryTest.Add(x).GetAwaiter().GetResult();
+                    RepositoryTest?.SaveChanges().GetAwaiter().GetResult();
                 }
                 catch { }
             }
@@ -96,12 +96,12 @@ public abstract class BaseEndPointUnitTest<Domain, Dto> : BaseUnitTest
     {
         var repositorio = new RepositoryBase<SqlServerContext, T>(ObterContext());
 
-        BaseEndPointUnitTest<Domain, Dto>.Seeds(domain, quantidadeRegistros, nomeChaveTabelaPai).ForEach(async x =>
+        BaseEndPointUnitTest<Domain, Dto>.Seeds(domain, quantidadeRegistros, nomeChaveTabelaPai).ForEach(x =>
         {
             try
             {
-                await repositorio.Add(x);
-                await repositorio?.SaveChanges();
+                repositorio.Add(x).GetAwaiter().GetResult();
+                repositorio?.SaveChanges().GetAwaiter().GetResult();
             }
             catch { }
         });
