@@ -23,12 +23,12 @@ namespace Api.Empresarial.Domain.Services.Empresa
         }
 
         public override async Task<NotificationHandleSingle<EmpresaDto>> ValidarRegrasNegocioAsync(EmpresaDto
-            entidadeDto, NotificationHandleSingle<EmpresaDto> notifications, HttpMethod metodoHttp, Int32 id)
+            empresaDto, NotificationHandleSingle<EmpresaDto> notifications, HttpMethod metodoHttp, Int32 id)
         {
             if (metodoHttp == HttpMethod.Post)
             {
-                var accoutnDomain = await _unitOfWork.Registros.GetNoTracking(x => x.CodigoEmpresa == entidadeDto.CodigoEmpresa);
-                if (accoutnDomain?.Count > 0)
+                var empresasCadastradas = await _unitOfWork.Registros.GetNoTracking(x => x.CodigoEmpresa == empresaDto.CodigoEmpresa);
+                if (empresasCadastradas?.Count > 0)
                 {
                     notifications.DefinitionStatusCode(409);
                     notifications.AddNotificationMessage(new Notification("ValidarRegrasNegocio", "Já existe cliente cadastrado com esse CPF/CNPJ"));

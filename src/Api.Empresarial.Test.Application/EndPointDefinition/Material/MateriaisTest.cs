@@ -51,9 +51,9 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
     {
         //Arrange
         base.SeedRepository(new MaterialDomain(), _quantidadeRegistrosDomain, null);
-        int codigoVersaoAtual = 1;
+        int paginaAtual = 1;
 
-        var actionResult = await _materiaisEndPoint.GetAll(MockRequest.Object, ConfigurationsTest, _serviceMaterial, codigoVersaoAtual);
+        var actionResult = await _materiaisEndPoint.GetAll(MockRequest.Object, ConfigurationsTest, _serviceMaterial, paginaAtual);
         var okObjectResult = new OkObjectResult(actionResult);
 
         var okObjectResultObj = (from obj in ((Dictionary<string, object>)okObjectResult.Value.GetObjectPropertyValues())

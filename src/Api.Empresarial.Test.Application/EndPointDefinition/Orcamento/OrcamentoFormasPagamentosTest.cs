@@ -64,9 +64,9 @@ public sealed class OrcamentoFormasPagamentosTest : BaseEndPointUnitTest<Orcamen
 		SeedRepository(new OrcamentoFormaPagamentoDomain(), _quantidadeRegistrosDomain);
 		SeedRepository(new OrcamentoDomain(), _quantidadeRegistrosDomain);
 
-		var obejctComplete = DefinirValorPropriedadesRequeridas(new OrcamentoFormaPagamentoDto());
+		var formaPagamentoDto = DefinirValorPropriedadesRequeridas(new OrcamentoFormaPagamentoDto());
 
-		var resultado = await _orcamentoFormaPagamentosEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoFormaPagamento, obejctComplete);
+		var resultado = await _orcamentoFormaPagamentosEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoFormaPagamento, formaPagamentoDto);
 
 		var objectValue = new OkObjectResult(resultado);
 		var endPointValue = objectValue.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value as
@@ -85,10 +85,10 @@ public sealed class OrcamentoFormasPagamentosTest : BaseEndPointUnitTest<Orcamen
 		SeedRepository(new OrcamentoFormaPagamentoDomain(), _quantidadeRegistrosDomain);
 		SeedRepository(new OrcamentoDomain(), _quantidadeRegistrosDomain);
 
-		var obejctComplete = DefinirValorPropriedadesRequeridas(new OrcamentoFormaPagamentoDto());
-		obejctComplete.ValorTotalJurosCompostos = 1.45m;
+		var formaPagamentoDto = DefinirValorPropriedadesRequeridas(new OrcamentoFormaPagamentoDto());
+		formaPagamentoDto.ValorTotalJurosCompostos = 1.45m;
 
-		var resultado = await _orcamentoFormaPagamentosEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoFormaPagamento, 5, obejctComplete);
+		var resultado = await _orcamentoFormaPagamentosEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoFormaPagamento, 5, formaPagamentoDto);
 
 		var objectValue = new OkObjectResult(resultado);
 
@@ -100,11 +100,11 @@ public sealed class OrcamentoFormasPagamentosTest : BaseEndPointUnitTest<Orcamen
 
 		Assert.Equal(1.45m, endPointValue.Results.ValorTotalJurosCompostos);
 
-		var valueForReturnDatabaseFilterIdTest = (decimal?)endPointValue.Results.ValorTotalJurosCompostos;
+		var valorRetornado = (decimal?)endPointValue.Results.ValorTotalJurosCompostos;
 
 		var resultadoBancoDados = await RepositoryTest.Get(5);
 
-		Assert.Equal(valueForReturnDatabaseFilterIdTest, resultadoBancoDados?.ValorTotalJurosCompostos);
+		Assert.Equal(valorRetornado, resultadoBancoDados?.ValorTotalJurosCompostos);
 	}
 
 	private protected override async void PatchTest()
@@ -126,10 +126,10 @@ public sealed class OrcamentoFormasPagamentosTest : BaseEndPointUnitTest<Orcamen
 
 		Assert.Equal(7.15m, endPointValue.Results.ValorTotalJurosCompostos);
 
-		var valueForReturnDatabaseFilterIdTest = (decimal?)endPointValue.Results.ValorTotalJurosCompostos;
+		var valorRetornado = (decimal?)endPointValue.Results.ValorTotalJurosCompostos;
 
 		var resultadoBancoDados = await RepositoryTest.Get(7);
 
-		Assert.Equal(valueForReturnDatabaseFilterIdTest, resultadoBancoDados?.ValorTotalJurosCompostos);
+		Assert.Equal(valorRetornado, resultadoBancoDados?.ValorTotalJurosCompostos);
 	}
 }

@@ -99,13 +99,13 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Orcamento
             base.SeedRepository(new OrcamentoDomain(), _quantidadeRegistrosDomain);
 
             const int quantidadeRepository = _quantidadeRegistrosDomain + 1;
-            OrcamentoItemDto? orcamentos = DefinirValorPropriedadesRequeridas(new OrcamentoItemDto());
+            OrcamentoItemDto? orcamentoItem = DefinirValorPropriedadesRequeridas(new OrcamentoItemDto());
 
             #endregion
 
             #region Act
 
-            IResult? resultEndPoint = await _orcamentoItemsEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoItem, orcamentos);
+            IResult? resultEndPoint = await _orcamentoItemsEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoItem, orcamentoItem);
             OkObjectResult? okObjectResult = new OkObjectResult(resultEndPoint);
             NotificationHandleSingle<OrcamentoItemDto>? notificationHandleSingle = (NotificationHandleSingle<OrcamentoItemDto>)((Dictionary<string, object?>)okObjectResult.Value!.GetObjectPropertyValues())!.First(x => x.Key == "Value").Value!;
 
@@ -130,14 +130,14 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Orcamento
             base.SeedRepository(new OrcamentoDomain(), _quantidadeRegistrosDomain);
 
             const int codigoId = 5;
-            OrcamentoItemDto? orcamento = DefinirValorPropriedadesRequeridas(new OrcamentoItemDto());
-            orcamento.ValorUnitario = 121.45m;
+            OrcamentoItemDto? orcamentoItem = DefinirValorPropriedadesRequeridas(new OrcamentoItemDto());
+            orcamentoItem.ValorUnitario = 121.45m;
 
             #endregion
 
             #region Act
 
-            IResult? resultEndPoint = await _orcamentoItemsEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoItem, codigoId, orcamento);
+            IResult? resultEndPoint = await _orcamentoItemsEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoItem, codigoId, orcamentoItem);
             OkObjectResult? okObjectResult = new OkObjectResult(resultEndPoint);
             NotificationHandleSingle<OrcamentoItemDto>? notificationHandleSingle = (NotificationHandleSingle<OrcamentoItemDto>)((Dictionary<string, object?>)okObjectResult.Value!.GetObjectPropertyValues())!.First(x => x.Key == "Value").Value!;
 

@@ -53,10 +53,10 @@ public sealed class OrcamentosServicosTest : BaseEndPointUnitTest<OrcamentoServi
         SeedRepository<OrcamentoServicoDomain>(new OrcamentoServicoDomain(), _quantidadeRegistrosDomain);
 
         //Obtém o resultado esperado
-        var statusCode = await _OrcamentoServicosEndPoint.Get(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoServico, 3);
+        var iResult = await _OrcamentoServicosEndPoint.Get(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoServico, 3);
 
         //Converte o objeto para o tipo desejado
-        var result = new OkObjectResult(statusCode);
+        var result = new OkObjectResult(iResult);
 
         //Obtém o valor do tipo esperado
         var resultExpected = (NotificationHandleSingle<OrcamentoServicoDto>)result.Value.GetObjectPropertyValues()
@@ -80,10 +80,10 @@ public sealed class OrcamentosServicosTest : BaseEndPointUnitTest<OrcamentoServi
         SeedRepository(new OrcamentoServicoDomain(), _quantidadeRegistrosDomain);
 
         //Obtém o resultado esperado
-        var statusCode = await _OrcamentoServicosEndPoint.GetAll(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoServico, 1);
+        var iResult = await _OrcamentoServicosEndPoint.GetAll(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoServico, 1);
 
         //Converte o objeto para o tipo desejado
-        var result = new OkObjectResult(statusCode);
+        var result = new OkObjectResult(iResult);
 
         //Obtém o valor do tipo esperado
         var resultExpected = (NotificationHandleSingle<PageResultsDomain<OrcamentoServicoDto>>)result.Value
@@ -115,10 +115,10 @@ public sealed class OrcamentosServicosTest : BaseEndPointUnitTest<OrcamentoServi
         var registerAdd = DefinirValorPropriedadesRequeridas(new OrcamentoServicoDto());
 
         //Obtém o resultado esperado
-        var statusCode = await _OrcamentoServicosEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoServico, registerAdd);
+        var iResult = await _OrcamentoServicosEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoServico, registerAdd);
 
         //Converte o objeto para o tipo desejado
-        var result = new OkObjectResult(statusCode);
+        var result = new OkObjectResult(iResult);
 
         //Obtém o valor do tipo esperado
         var resultExpected = (NotificationHandleSingle<OrcamentoServicoDto>)result.Value
@@ -151,10 +151,10 @@ public sealed class OrcamentosServicosTest : BaseEndPointUnitTest<OrcamentoServi
         registerAlter.ValorUnitario = 1.45m;
 
         //Obtém o resultado esperado
-        var statusCode = await _OrcamentoServicosEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoServico, 5, registerAlter);
+        var iResult = await _OrcamentoServicosEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoServico, 5, registerAlter);
 
         //Converte o objeto para o tipo desejado
-        var result = new OkObjectResult(statusCode);
+        var result = new OkObjectResult(iResult);
 
         //Obtém o valor do tipo esperado
         var resultExpected = (NotificationHandleSingle<OrcamentoServicoDto>)result.Value
@@ -171,9 +171,9 @@ public sealed class OrcamentosServicosTest : BaseEndPointUnitTest<OrcamentoServi
         var value = resultExpected.Results.ValorUnitario;
 
         //Obtendo o registro novamente para verificar se o valor foi alterado
-        var result2 = await RepositoryTest.Get(5);
+        var registroBanco = await RepositoryTest.Get(5);
 
-        Assert.Equal(value, result2?.ValorUnitario);
+        Assert.Equal(value, registroBanco?.ValorUnitario);
     }
 
     /// <summary>
@@ -187,10 +187,10 @@ public sealed class OrcamentosServicosTest : BaseEndPointUnitTest<OrcamentoServi
         PartialDto[] registerAlter = { new ("ValorUnitario", "7.15") };
 
         //Obtém o resultado esperado
-        var statusCode = await _OrcamentoServicosEndPoint.Patch(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoServico, 7, registerAlter);
+        var iResult = await _OrcamentoServicosEndPoint.Patch(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoServico, 7, registerAlter);
 
         //Converte o objeto para o tipo desejado
-        var result = new OkObjectResult(statusCode);
+        var result = new OkObjectResult(iResult);
 
         //Obtém o valor do tipo esperado
         var resultExpected = (NotificationHandleSingle<OrcamentoServicoDto>)result.Value
@@ -207,9 +207,9 @@ public sealed class OrcamentosServicosTest : BaseEndPointUnitTest<OrcamentoServi
         var value = resultExpected.Results.ValorUnitario;
 
         //Obtendo o registro novamente para verificar se o valor foi alterado
-        var result2 = await RepositoryTest.Get(7);
+        var registroBanco = await RepositoryTest.Get(7);
 
-        Assert.Equal(value, result2?.ValorUnitario);
+        Assert.Equal(value, registroBanco?.ValorUnitario);
     }
     #endregion Métodos sobre escritos da classe base
 }

@@ -52,10 +52,10 @@ public sealed class OrcamentosTest : BaseEndPointUnitTest<OrcamentoDomain, Orcam
         SeedRepository<OrcamentoDomain>(new OrcamentoDomain(), _quantidadeRegistrosDomain);
 
         //Obtém o resultado esperado
-        var statusCode = await _orcamentosEndPoint.Get(MockRequest.Object, ConfigurationsTest, _serviceOrcamento, 3);
+        var iResult = await _orcamentosEndPoint.Get(MockRequest.Object, ConfigurationsTest, _serviceOrcamento, 3);
 
         //Converte o objeto para o tipo desejado
-        var result = new OkObjectResult(statusCode);
+        var result = new OkObjectResult(iResult);
 
         //Obtém o valor do tipo esperado
         var resultExpected = (NotificationHandleSingle<OrcamentoDto>)result.Value.GetObjectPropertyValues()
@@ -79,10 +79,10 @@ public sealed class OrcamentosTest : BaseEndPointUnitTest<OrcamentoDomain, Orcam
         SeedRepository(new OrcamentoDomain(), _quantidadeRegistrosDomain);
 
         //Obtém o resultado esperado
-        var statusCode = await _orcamentosEndPoint.GetAll(MockRequest.Object, ConfigurationsTest, _serviceOrcamento, 1);
+        var iResult = await _orcamentosEndPoint.GetAll(MockRequest.Object, ConfigurationsTest, _serviceOrcamento, 1);
 
         //Converte o objeto para o tipo desejado
-        var result = new OkObjectResult(statusCode);
+        var result = new OkObjectResult(iResult);
 
         //Obtém o valor do tipo esperado
         var resultExpected = (NotificationHandleSingle<PageResultsDomain<OrcamentoDto>>)result.Value
@@ -113,10 +113,10 @@ public sealed class OrcamentosTest : BaseEndPointUnitTest<OrcamentoDomain, Orcam
         var registerAdd = DefinirValorPropriedadesRequeridas(new OrcamentoDto());
 
         //Obtém o resultado esperado
-        var statusCode = await _orcamentosEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceOrcamento, registerAdd);
+        var iResult = await _orcamentosEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceOrcamento, registerAdd);
 
         //Converte o objeto para o tipo desejado
-        var result = new OkObjectResult(statusCode);
+        var result = new OkObjectResult(iResult);
 
         //Obtém o valor do tipo esperado
         var resultExpected = (NotificationHandleSingle<OrcamentoDto>)result.Value
@@ -148,10 +148,10 @@ public sealed class OrcamentosTest : BaseEndPointUnitTest<OrcamentoDomain, Orcam
         registerAlter.ValorTotal = 1.45m;
 
         //Obtém o resultado esperado
-        var statusCode = await _orcamentosEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _serviceOrcamento, 5, registerAlter);
+        var iResult = await _orcamentosEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _serviceOrcamento, 5, registerAlter);
 
         //Converte o objeto para o tipo desejado
-        var result = new OkObjectResult(statusCode);
+        var result = new OkObjectResult(iResult);
 
         //Obtém o valor do tipo esperado
         var resultExpected = (NotificationHandleSingle<OrcamentoDto>)result.Value
@@ -168,9 +168,9 @@ public sealed class OrcamentosTest : BaseEndPointUnitTest<OrcamentoDomain, Orcam
         var value = resultExpected.Results.ValorTotal;
 
         //Obtendo o registro novamente para verificar se o valor foi alterado
-        var result2 = await RepositoryTest.Get(5);
+        var registroBanco = await RepositoryTest.Get(5);
 
-        Assert.Equal(value, result2?.ValorTotal);
+        Assert.Equal(value, registroBanco?.ValorTotal);
     }
 
     /// <summary>
@@ -183,10 +183,10 @@ public sealed class OrcamentosTest : BaseEndPointUnitTest<OrcamentoDomain, Orcam
         PartialDto[] registerAlter = { new ("ValorTotal", "7.15") };
 
         //Obtém o resultado esperado
-        var statusCode = await _orcamentosEndPoint.Patch(MockRequest.Object, ConfigurationsTest, _serviceOrcamento, 7, registerAlter);
+        var iResult = await _orcamentosEndPoint.Patch(MockRequest.Object, ConfigurationsTest, _serviceOrcamento, 7, registerAlter);
 
         //Converte o objeto para o tipo desejado
-        var result = new OkObjectResult(statusCode);
+        var result = new OkObjectResult(iResult);
 
         //Obtém o valor do tipo esperado
         var resultExpected = (NotificationHandleSingle<OrcamentoDto>)result.Value
@@ -203,9 +203,9 @@ public sealed class OrcamentosTest : BaseEndPointUnitTest<OrcamentoDomain, Orcam
         var value = resultExpected.Results.ValorTotal;
 
         //Obtendo o registro novamente para verificar se o valor foi alterado
-        var result2 = await RepositoryTest.Get(7);
+        var registroBanco = await RepositoryTest.Get(7);
 
-        Assert.Equal(value, result2?.ValorTotal);
+        Assert.Equal(value, registroBanco?.ValorTotal);
     }
     #endregion Métodos sobre escritos da classe base
 }

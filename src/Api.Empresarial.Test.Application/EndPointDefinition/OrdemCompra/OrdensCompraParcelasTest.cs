@@ -138,11 +138,11 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemCompra
 
             Xunit.Assert.Equal(1583.15m, results.Results.ValorParcela);
 
-            decimal? ValorParcela = results.Results.ValorParcela;
+            decimal? valorParcela = results.Results.ValorParcela;
 
-            var OrdemCompraParcelaDomain = await RepositoryTest.Get(5);
+            var ordemCompraParcelaDomain = await RepositoryTest.Get(5);
 
-            Xunit.Assert.Equal(ValorParcela, OrdemCompraParcelaDomain?.ValorParcela);
+            Xunit.Assert.Equal(valorParcela, ordemCompraParcelaDomain?.ValorParcela);
         }
 
         /// <summary>
@@ -173,11 +173,11 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemCompra
 
             Xunit.Assert.Equal(1583.15m, results.Results.ValorParcela);
 
-            decimal? ValorParcela = results.Results.ValorParcela;
+            decimal? valorParcela = results.Results.ValorParcela;
 
-            var OrdemCompraParcelaDomain = await RepositoryTest.Get(7);
+            var ordemCompraParcelaDomain = await RepositoryTest.Get(7);
 
-            Xunit.Assert.Equal(ValorParcela, OrdemCompraParcelaDomain?.ValorParcela);
+            Xunit.Assert.Equal(valorParcela, ordemCompraParcelaDomain?.ValorParcela);
         }
     }
 }

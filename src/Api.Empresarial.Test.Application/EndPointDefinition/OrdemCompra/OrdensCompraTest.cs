@@ -132,11 +132,11 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemCompra
 
             Xunit.Assert.Equal(1.45m, results.Results.ValorTotal);
 
-            decimal? ValorTotal = results.Results.ValorTotal;
+            decimal? valorTotal = results.Results.ValorTotal;
 
-            var OrdemCompraDomain = await RepositoryTest.Get(5);
+            var ordemCompraDomain = await RepositoryTest.Get(5);
 
-            Xunit.Assert.Equal(ValorTotal, OrdemCompraDomain?.ValorTotal);
+            Xunit.Assert.Equal(valorTotal, ordemCompraDomain?.ValorTotal);
         }
 
         /// <summary>
@@ -165,11 +165,11 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemCompra
 
             Xunit.Assert.Equal(7.15m, results.Results.ValorTotal);
 
-            decimal? ValorTotal = results.Results.ValorTotal;
+            decimal? valorTotal = results.Results.ValorTotal;
 
-            var OrdemCompraDomain = await RepositoryTest.Get(7);
+            var ordemCompraDomain = await RepositoryTest.Get(7);
 
-            Xunit.Assert.Equal(ValorTotal, OrdemCompraDomain?.ValorTotal);
+            Xunit.Assert.Equal(valorTotal, ordemCompraDomain?.ValorTotal);
         }
     }
 }

@@ -109,8 +109,8 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
 
             Assert.Equal(11, resultado.Results!.CodigoId);
 
-            var possuiDados = await RepositoryTest.GetCount();
-            Assert.Equal(11, possuiDados);
+            var quantidadeRegistrosBanco = await RepositoryTest.GetCount();
+            Assert.Equal(11, quantidadeRegistrosBanco);
         }
 
         /// <summary>
@@ -145,8 +145,8 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
             decimal? valorEsperado = resultado.Results.ValorTotalCustoConsumo;
 
             // // Consulta retorna somente um objeto no banco de dados:
-            var possuiDados = await RepositoryTest.Get((int)5);
-            Assert.Equal(valorEsperado, possuiDados?.ValorTotalCustoConsumo);
+            var registroBanco = await RepositoryTest.Get((int)5);
+            Assert.Equal(valorEsperado, registroBanco?.ValorTotalCustoConsumo);
         }
 
         /// <summary>
@@ -179,8 +179,8 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
             decimal? valorEsperado = resultado.Results.ValorTotalCustoConsumo;
 
             // // Consulta retorna somente um objeto no banco de dados:
-            var possuiDados = await RepositoryTest.Get((int)7);
-            Assert.Equal(valorEsperado, possuiDados?.ValorTotalCustoConsumo);
+            var registroBanco = await RepositoryTest.Get((int)7);
+            Assert.Equal(valorEsperado, registroBanco?.ValorTotalCustoConsumo);
         }
     }
 }

@@ -12,13 +12,13 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
 {
     public sealed class OrdensProducaoTest : BaseEndPointUnitTest<OrdemProducaoDomain, OrdemProducaoDto>
     {
-        private readonly OrdensProducao _OrdemProducaosEndPoint;
+        private readonly OrdensProducao _ordensProducaoEndPoint;
         private readonly ServiceOrdemProducao _serviceOrdemProducao;
         private const int _quantidadeRegistrosDomain = 10;
 
         public OrdensProducaoTest() : base()
         {
-            _OrdemProducaosEndPoint = new OrdensProducao();
+            _ordensProducaoEndPoint = new OrdensProducao();
             _serviceOrdemProducao = new ServiceOrdemProducao(ConfigurationsTest, MapperTest, UnitOfWorkTest);
         }
 
@@ -26,7 +26,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
         {
             base.SeedRepository(new OrdemProducaoDomain(), _quantidadeRegistrosDomain);
 
-            var actionResult = await _OrdemProducaosEndPoint.Get(MockRequest.Object, ConfigurationsTest, _serviceOrdemProducao,
+            var actionResult = await _ordensProducaoEndPoint.Get(MockRequest.Object, ConfigurationsTest, _serviceOrdemProducao,
                 3);
 
             var retorno = new OkObjectResult(actionResult);
@@ -42,7 +42,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
         {
             base.SeedRepository(new OrdemProducaoDomain(), _quantidadeRegistrosDomain);
 
-            var actionResult =  await _OrdemProducaosEndPoint.GetAll(MockRequest.Object, ConfigurationsTest, _serviceOrdemProducao, 1);
+            var actionResult =  await _ordensProducaoEndPoint.GetAll(MockRequest.Object, ConfigurationsTest, _serviceOrdemProducao, 1);
 
             var retorno = new OkObjectResult(actionResult);
             
@@ -65,7 +65,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
             
             var ordemProducaoDto = DefinirValorPropriedadesRequeridas<OrdemProducaoDto>(new OrdemProducaoDto());
             
-            var actionResult = await _OrdemProducaosEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceOrdemProducao,
+            var actionResult = await _ordensProducaoEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceOrdemProducao,
                 ordemProducaoDto);
             
             var retorno = new OkObjectResult(actionResult);
@@ -88,7 +88,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
             var valor = 11583.15M;
             ordemProducaoDto.ValorOrdemProducao = valor;
             
-            var actionResult = await _OrdemProducaosEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _serviceOrdemProducao,
+            var actionResult = await _ordensProducaoEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _serviceOrdemProducao,
                 5, ordemProducaoDto);
             
             var retorno = new OkObjectResult(actionResult);
@@ -116,7 +116,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
                 new PartialDto(nameof(OrdemProducaoDto.CodigoStatus), "1"),
             };
 
-            var actionResult = await _OrdemProducaosEndPoint.Patch(MockRequest.Object, ConfigurationsTest, _serviceOrdemProducao,
+            var actionResult = await _ordensProducaoEndPoint.Patch(MockRequest.Object, ConfigurationsTest, _serviceOrdemProducao,
                 7, partialDto);
             
             var retorno = new OkObjectResult(actionResult);

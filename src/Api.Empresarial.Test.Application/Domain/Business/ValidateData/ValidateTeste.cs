@@ -42,7 +42,7 @@ namespace Api.Empresarial.Test.Application.Domain.Business.ValidateData
         }
 
         [Fact(DisplayName = "Validar email vazio")]
-        public void ValidarEmailcorreto()
+        public void ValidarEmailVazio()
         {
             var email = Validate.ValidateEmail(string.Empty);
 
@@ -54,27 +54,27 @@ namespace Api.Empresarial.Test.Application.Domain.Business.ValidateData
         {
             var allDtoClasses = RetornarTodasClassesDto<IDto>();
 
-            var listGethasErros = new List<string>();
+            var listaErros = new List<string>();
 
 
             foreach (var item in allDtoClasses)
             {
                 var notify = new NotificationHandleSingle<IDto>();
 
-                var classRequirePropDefinied =
+                var dtoPropriedadesRequeridas =
                     DefinirValorPropriedadesRequeridas<IDto>(item);
 
                 Validate.ValidateProperties(
-                    classRequirePropDefinied, ref notify);
+                    dtoPropriedadesRequeridas, ref notify);
 
                 if (notify.ContainError)
                 {
-                    listGethasErros.Add(notify.Notifications.First().Message);
+                    listaErros.Add(notify.Notifications.First().Message);
                 }
             }
 
-            Assert.False(listGethasErros.Count > 0,
-                string.Join(Environment.NewLine, listGethasErros));
+            Assert.False(listaErros.Count > 0,
+                string.Join(Environment.NewLine, listaErros));
         }
         
         [Fact(DisplayName = "Validar métodos que preenche informações do usuario que fez login")]
@@ -110,13 +110,13 @@ namespace Api.Empresarial.Test.Application.Domain.Business.ValidateData
                 }
 
 
-                var codigoColigada = entidadePreenchida?
+                var propriedadesCodigoUsuario = entidadePreenchida?
                 .GetType().GetProperties()
                 .Where(x => x.Name == ConfigurationsTest["Jwt:CustomClaims:CodigoUsuario"])
                 .ToList();
 
 
-                foreach (var item in codigoColigada!)
+                foreach (var item in propriedadesCodigoUsuario!)
                 {
                     dynamic? value = entidadePreenchida?.GetType()
                     .GetProperty(item.Name)?.GetValue(entidadePreenchida);
@@ -247,7 +247,7 @@ namespace Api.Empresarial.Test.Application.Domain.Business.ValidateData
         }
 
         [Fact(DisplayName = "Validar integridade Domain's Dto's")]
-        public void ValidaderIntegridadeDomainsDtos()
+        public void ValidarIntegridadeDomainsDtos()
         {
             // Primeiro pegar todas as classes Dto
 
@@ -277,19 +277,19 @@ namespace Api.Empresarial.Test.Application.Domain.Business.ValidateData
                 var countPropertiesIsEquals =
                     listaPropriedadesDomain!.Count() == listaPropriedadesDto!.Count();
 
-                var anyPropertyDomainWhitUnderscore =
+                var anyPropertyDomainWithUnderscore =
                     listaPropriedadesDomain!.Any(x => x.Name.Contains('_'));
 
-                var anyPropertyDtoWhitUnderscore =
+                var anyPropertyDtoWithUnderscore =
                     listaPropriedadesDto.Any(x => x.Name.Contains('_'));
 
                 Assert.True(hasProp, $@"{domain.GetType().Name} -> {classDtoEntrada!.GetType().Name}");
 
                 Assert.True(countPropertiesIsEquals, $@"{domain.GetType().Name} -> {classDtoEntrada.GetType().Name}");
 
-                Assert.False(anyPropertyDomainWhitUnderscore, $@"Nome Inválido da propriedade na classe {domain.GetType().Name}");
+                Assert.False(anyPropertyDomainWithUnderscore, $@"Nome Inválido da propriedade na classe {domain.GetType().Name}");
 
-                Assert.False(anyPropertyDtoWhitUnderscore, $@"Nome Inválido da propriedade na classe {classDtoEntrada.GetType().Name}");
+                Assert.False(anyPropertyDtoWithUnderscore, $@"Nome Inválido da propriedade na classe {classDtoEntrada.GetType().Name}");
             }
 
             Assert.True((allDomainClasses).Count == allDtoClasses.Count,

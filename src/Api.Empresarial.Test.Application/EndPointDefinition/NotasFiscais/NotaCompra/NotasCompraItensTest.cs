@@ -103,10 +103,10 @@ public sealed class NotasCompraItensTest : BaseEndPointUnitTest<NotaCompraItemDo
         Assert.False(pageResult.ContainError, string.Join(Environment.NewLine, pageResult.Notifications));
         Assert.Equal((int) HttpStatusCode.Found, pageResult.StatusCode);
 
-        var retunQuantidadeRegistros = pageResult.Results.QuantidadeRegistros;
+        var retornoQuantidadeRegistros = pageResult.Results.QuantidadeRegistros;
         var databaseQuantidadeRegistros = await RepositoryTest.GetCount();
 
-        Assert.True(retunQuantidadeRegistros == databaseQuantidadeRegistros,
+        Assert.True(retornoQuantidadeRegistros == databaseQuantidadeRegistros,
             "Quantidade de registros retornados não é igual a quantidade de registros no banco de dados.");
 
         #endregion Assert

@@ -12,13 +12,13 @@ using XAct;
 
 namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
 {
-    public sealed class PedidoItemsItensTest : BaseEndPointUnitTest<PedidoItemDomain, PedidoItemDto>
+    public sealed class PedidosItensTest : BaseEndPointUnitTest<PedidoItemDomain, PedidoItemDto>
     {
         private readonly PedidosItens _pedidoItemsEndPoint;
         private readonly ServicePedidoItem _servicePedidoItem;
         private const int _quantidadeRegistrosDomain = 10;
 
-        public PedidoItemsItensTest()
+        public PedidosItensTest()
         {
             _pedidoItemsEndPoint = new PedidosItens();
             _servicePedidoItem = new ServicePedidoItem(

@@ -18,13 +18,13 @@ using Xunit;
 
 namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
 {
-    public sealed class PedidoParcelasParcelasTest : BaseEndPointUnitTest<PedidoParcelaDomain, PedidoParcelaDto>
+    public sealed class PedidosParcelasTest : BaseEndPointUnitTest<PedidoParcelaDomain, PedidoParcelaDto>
     {
         private readonly PedidosParcelas _pedidoParcelasEndPoint;
         private readonly ServicePedidoParcela _servicePedidoParcela;
         const int _quantidadeRegistrosDomain = 10;
 
-        public PedidoParcelasParcelasTest()
+        public PedidosParcelasTest()
         {
             _pedidoParcelasEndPoint = new PedidosParcelas();
             _servicePedidoParcela = new ServicePedidoParcela(ConfigurationsTest, MapperTest, UnitOfWorkTest, new UnitOfWork<PedidoDomain>(Context));
