@@ -123,10 +123,10 @@ public abstract class BaseEndPointUnitTest<Domain, Dto> : BaseUnitTest
 
             T entity = Activator.CreateInstance(typeof(T)) as T;
 
-            (entity as dynamic)?.GetType().GetProperty(keyProperty.Name)?.SetValue(entity, i + 1);
+            entity?.GetType().GetProperty(keyProperty.Name)?.SetValue(entity, i + 1);
 
             if (!String.IsNullOrEmpty(nomeChaveTabelaPai))
-                (entity as dynamic)?.GetType().GetProperty(nomeChaveTabelaPai)?.SetValue(entity, i + 1);
+                entity?.GetType().GetProperty(nomeChaveTabelaPai)?.SetValue(entity, i + 1);
 
             entityList.Add(entity);
 

@@ -298,10 +298,10 @@ namespace Api.Empresarial.Domain.Services.Base
         }
         public async Task<PageResultsDomain<Dto>> GetPaged(IRepositoryBase<Domain> context, int CurrentPage, Expression<Func<Domain, bool>> predicate = null)
         {
-            var QuantidadePorPagina = (decimal)Convert.ToInt32(_configuration["Connections:SizeMaxPageQuery"]);
-            var skip = (CurrentPage - 1) * Convert.ToInt32(QuantidadePorPagina);
+            var QuantidadePorPagina = Convert.ToInt32(_configuration["Connections:SizeMaxPageQuery"]);
+            var skip = (CurrentPage - 1) * QuantidadePorPagina;
             var QuantidadeRegistros = await context.GetCount(predicate);
-            var registros = await context.GetPaged(skip, Convert.ToInt32(QuantidadePorPagina), predicate).ToListAsync();
+            var registros = await context.GetPaged(skip, QuantidadePorPagina, predicate).ToListAsync();
             return new PageResultsDomain<Dto>
             {
                 PaginaAtual = CurrentPage,
@@ -389,7 +389,7 @@ namespace Api.Empresarial.Domain.Services.Base
 
                 foreach (var details in registroDomain.GetType().GetProperties().OrderBy(x => x.Name))
                 {
-                    if (!(pDto.NomePropriedade?.ToLower().Trim() != details.Name.ToLower()) && pDto.NomePropriedade != null && pDto.ValorPropriedade != null)
+                    if (pDto.NomePropriedade?.ToLower().Trim() == details.Name.ToLower() && pDto.NomePropriedade != null && pDto.ValorPropriedade != null)
                     {
                         if (details.GetCustomAttribute<KeyAttribute>() != null)
                         {

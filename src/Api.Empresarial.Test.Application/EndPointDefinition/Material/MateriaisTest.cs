@@ -36,7 +36,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
         //Act
         var actionResult = await _materiaisEndPoint.Get(MockRequest.Object, ConfigurationsTest, _serviceMaterial, 3);
         var okObjectResult = new OkObjectResult(actionResult);
-        var okObjectResultObj = (from obj in ((Dictionary<string, object>)okObjectResult.Value.GetObjectPropertyValues())
+        var okObjectResultObj = (from obj in okObjectResult.Value.GetObjectPropertyValues()
                                  where obj.Key == "Value"
                                  select obj).First();
         var notificationHandleSingle = (NotificationHandleSingle<MaterialDto>)okObjectResultObj.Value;
@@ -56,7 +56,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
         var actionResult = await _materiaisEndPoint.GetAll(MockRequest.Object, ConfigurationsTest, _serviceMaterial, paginaAtual);
         var okObjectResult = new OkObjectResult(actionResult);
 
-        var okObjectResultObj = (from obj in ((Dictionary<string, object>)okObjectResult.Value.GetObjectPropertyValues())
+        var okObjectResultObj = (from obj in okObjectResult.Value.GetObjectPropertyValues()
                                  where obj.Key == "Value"
                                  select obj).First();
 
@@ -85,7 +85,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
         var actionResult = await _materiaisEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceMaterial, materialDto);
         var okObjectResult = new OkObjectResult(actionResult);
 
-        var okObjectResultObj = (from obj in ((Dictionary<string, object>)okObjectResult.Value.GetObjectPropertyValues())
+        var okObjectResultObj = (from obj in okObjectResult.Value.GetObjectPropertyValues()
                                  where obj.Key == "Value"
                                  select obj).First();
         var notificationHandleSingle = (NotificationHandleSingle<MaterialDto>)okObjectResultObj.Value;
@@ -110,7 +110,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
         var iResult = await _materiaisEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _serviceMaterial, 5, materialDto);
         var okObjectResult = new OkObjectResult(iResult);
 
-        var okObjectResultObj = (from obj in ((Dictionary<string, object>)okObjectResult.Value.GetObjectPropertyValues())
+        var okObjectResultObj = (from obj in okObjectResult.Value.GetObjectPropertyValues()
                                  where obj.Key == "Value"
                                  select obj).First();
         var notificationHandleSingle = (NotificationHandleSingle<MaterialDto>)okObjectResultObj.Value;
@@ -140,7 +140,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
         var iResult = await _materiaisEndPoint.Patch(MockRequest.Object, ConfigurationsTest, _serviceMaterial, 7, partialDtos);
         var okObjectResult = new OkObjectResult(iResult);
 
-        var okObjectResultObj = (from obj in ((Dictionary<string, object>)okObjectResult.Value.GetObjectPropertyValues())
+        var okObjectResultObj = (from obj in okObjectResult.Value.GetObjectPropertyValues()
                                  where obj.Key == "Value"
                                  select obj).First();
         var notificationHandleSingle = (NotificationHandleSingle<MaterialDto>)okObjectResultObj.Value;
@@ -174,7 +174,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
         var actionResult = await _materiaisEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceMaterial, materialDto);
         var okObjectResult = new OkObjectResult(actionResult);
 
-        var okObjectResultObj = (from obj in ((Dictionary<string, object>)okObjectResult.Value.GetObjectPropertyValues())
+        var okObjectResultObj = (from obj in okObjectResult.Value.GetObjectPropertyValues()
                                  where obj.Key == "Value"
                                  select obj).First();
         var notificationHandleSingle = (NotificationHandleSingle<MaterialDto>)okObjectResultObj.Value;
@@ -202,7 +202,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
         var iResult = await _materiaisEndPoint.Patch(MockRequest.Object, ConfigurationsTest, _serviceMaterial, 7, partialDtos);
         var okObjectResult = new OkObjectResult(iResult);
 
-        var okObjectResultObj = (from obj in ((Dictionary<string, object>)okObjectResult.Value.GetObjectPropertyValues())
+        var okObjectResultObj = (from obj in okObjectResult.Value.GetObjectPropertyValues()
                                  where obj.Key == "Value"
                                  select obj).First();
         var notificationHandleSingle = (NotificationHandleSingle<MaterialDto>)okObjectResultObj.Value;

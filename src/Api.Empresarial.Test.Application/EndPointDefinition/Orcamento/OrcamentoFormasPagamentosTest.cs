@@ -100,7 +100,7 @@ public sealed class OrcamentoFormasPagamentosTest : BaseEndPointUnitTest<Orcamen
 
 		Assert.Equal(1.45m, endPointValue.Results.ValorTotalJurosCompostos);
 
-		var valorRetornado = (decimal?)endPointValue.Results.ValorTotalJurosCompostos;
+		var valorRetornado = endPointValue.Results.ValorTotalJurosCompostos;
 
 		var resultadoBancoDados = await RepositoryTest.Get(5);
 
@@ -126,7 +126,7 @@ public sealed class OrcamentoFormasPagamentosTest : BaseEndPointUnitTest<Orcamen
 
 		Assert.Equal(7.15m, endPointValue.Results.ValorTotalJurosCompostos);
 
-		var valorRetornado = (decimal?)endPointValue.Results.ValorTotalJurosCompostos;
+		var valorRetornado = endPointValue.Results.ValorTotalJurosCompostos;
 
 		var resultadoBancoDados = await RepositoryTest.Get(7);
 

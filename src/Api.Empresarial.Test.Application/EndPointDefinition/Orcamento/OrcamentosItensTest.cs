@@ -49,7 +49,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Orcamento
 
             IResult? resultEndPoint = await _orcamentoItemsEndPoint.Get(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoItem, codigoId);
             OkObjectResult? okObjectResult = new OkObjectResult(resultEndPoint);
-            NotificationHandleSingle<OrcamentoItemDto>? notificationHandleSingle = (NotificationHandleSingle<OrcamentoItemDto>)((Dictionary<string, object?>)okObjectResult.Value!.GetObjectPropertyValues())!.First(x => x.Key == "Value").Value!;
+            NotificationHandleSingle<OrcamentoItemDto>? notificationHandleSingle = (NotificationHandleSingle<OrcamentoItemDto>)okObjectResult.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value!;
 
             #endregion
 
@@ -76,7 +76,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Orcamento
 
             IResult? resultEndPoint = await _orcamentoItemsEndPoint.GetAll(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoItem, pagina);
             OkObjectResult? okObjectResult = new OkObjectResult(resultEndPoint);
-            NotificationHandleSingle<PageResultsDomain<OrcamentoItemDto>>? notificationHandleSingle = (NotificationHandleSingle<PageResultsDomain<OrcamentoItemDto>>)((Dictionary<string, object?>)okObjectResult.Value!.GetObjectPropertyValues())!.First(x => x.Key == "Value").Value!;
+            NotificationHandleSingle<PageResultsDomain<OrcamentoItemDto>>? notificationHandleSingle = (NotificationHandleSingle<PageResultsDomain<OrcamentoItemDto>>)okObjectResult.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value!;
 
             #endregion
 
@@ -107,7 +107,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Orcamento
 
             IResult? resultEndPoint = await _orcamentoItemsEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoItem, orcamentoItem);
             OkObjectResult? okObjectResult = new OkObjectResult(resultEndPoint);
-            NotificationHandleSingle<OrcamentoItemDto>? notificationHandleSingle = (NotificationHandleSingle<OrcamentoItemDto>)((Dictionary<string, object?>)okObjectResult.Value!.GetObjectPropertyValues())!.First(x => x.Key == "Value").Value!;
+            NotificationHandleSingle<OrcamentoItemDto>? notificationHandleSingle = (NotificationHandleSingle<OrcamentoItemDto>)okObjectResult.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value!;
 
 
             #endregion
@@ -139,7 +139,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Orcamento
 
             IResult? resultEndPoint = await _orcamentoItemsEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoItem, codigoId, orcamentoItem);
             OkObjectResult? okObjectResult = new OkObjectResult(resultEndPoint);
-            NotificationHandleSingle<OrcamentoItemDto>? notificationHandleSingle = (NotificationHandleSingle<OrcamentoItemDto>)((Dictionary<string, object?>)okObjectResult.Value!.GetObjectPropertyValues())!.First(x => x.Key == "Value").Value!;
+            NotificationHandleSingle<OrcamentoItemDto>? notificationHandleSingle = (NotificationHandleSingle<OrcamentoItemDto>)okObjectResult.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value!;
 
             #endregion
 
@@ -173,7 +173,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Orcamento
 
             IResult? resultEndPoint = await _orcamentoItemsEndPoint.Patch(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoItem, codigoId, partialsDto);
             OkObjectResult? okObjectResult = new OkObjectResult(resultEndPoint);
-            NotificationHandleSingle<OrcamentoItemDto>? notificationHandleSingle = (NotificationHandleSingle<OrcamentoItemDto>)((Dictionary<string, object?>)okObjectResult.Value!.GetObjectPropertyValues())!.First(x => x.Key == "Value").Value!;
+            NotificationHandleSingle<OrcamentoItemDto>? notificationHandleSingle = (NotificationHandleSingle<OrcamentoItemDto>)okObjectResult.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value!;
 
             #endregion
 

@@ -32,7 +32,7 @@ public sealed class OrcamentosParcelasTest : BaseEndPointUnitTest<OrcamentoParce
         IResult endPointResult = await _OrcamentoParcelasEndPoint.Get(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoParcela, 3);
 
         OkObjectResult results = new(endPointResult);
-        NotificationHandleSingle<OrcamentoParcelaDto>? validData = (NotificationHandleSingle<OrcamentoParcelaDto>?)((Dictionary<string, object>)results.Value!.GetObjectPropertyValues()).First(x => x.Key == "Value").Value;
+        NotificationHandleSingle<OrcamentoParcelaDto>? validData = (NotificationHandleSingle<OrcamentoParcelaDto>?)results.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
         Assert.False(validData!.ContainError, string.Join(Environment.NewLine, validData.Notifications));
         Assert.Equal(302, validData.StatusCode);
@@ -46,7 +46,7 @@ public sealed class OrcamentosParcelasTest : BaseEndPointUnitTest<OrcamentoParce
         IResult endPointResult = await _OrcamentoParcelasEndPoint.GetAll(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoParcela, 1);
 
         OkObjectResult results = new(endPointResult);
-        NotificationHandleSingle<PageResultsDomain<OrcamentoParcelaDto>>? validData = (NotificationHandleSingle<PageResultsDomain<OrcamentoParcelaDto>>?)((Dictionary<string, object>)results.Value!.GetObjectPropertyValues()).First(x => x.Key == "Value").Value;
+        NotificationHandleSingle<PageResultsDomain<OrcamentoParcelaDto>>? validData = (NotificationHandleSingle<PageResultsDomain<OrcamentoParcelaDto>>?)results.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
         Assert.False(validData!.ContainError, string.Join(Environment.NewLine, validData.Notifications));
         Assert.Equal(302, validData.StatusCode);
@@ -65,7 +65,7 @@ public sealed class OrcamentosParcelasTest : BaseEndPointUnitTest<OrcamentoParce
         IResult endPointResult = await _OrcamentoParcelasEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoParcela, objectAdd);
 
         OkObjectResult results = new(endPointResult);
-        NotificationHandleSingle<OrcamentoParcelaDto>? returnAdd = (NotificationHandleSingle<OrcamentoParcelaDto>?)((Dictionary<string, object>)results.Value!.GetObjectPropertyValues()).First(x => x.Key == "Value").Value;
+        NotificationHandleSingle<OrcamentoParcelaDto>? returnAdd = (NotificationHandleSingle<OrcamentoParcelaDto>?)results.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
         Assert.False(returnAdd!.ContainError, string.Join(Environment.NewLine, returnAdd.Notifications));
         Assert.Equal(201, returnAdd.StatusCode);
@@ -84,7 +84,7 @@ public sealed class OrcamentosParcelasTest : BaseEndPointUnitTest<OrcamentoParce
         IResult endPointResult = await _OrcamentoParcelasEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoParcela, 5, objectAlter);
 
         OkObjectResult results = new(endPointResult);
-        NotificationHandleSingle<OrcamentoParcelaDto>? returnAlter = (NotificationHandleSingle<OrcamentoParcelaDto>?)((Dictionary<string, object>)results.Value!.GetObjectPropertyValues()).First(x => x.Key == "Value").Value;
+        NotificationHandleSingle<OrcamentoParcelaDto>? returnAlter = (NotificationHandleSingle<OrcamentoParcelaDto>?)results.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
         Assert.False(returnAlter!.ContainError, string.Join(Environment.NewLine, returnAlter.Notifications));
         Assert.Equal(202, returnAlter.StatusCode);
@@ -105,7 +105,7 @@ public sealed class OrcamentosParcelasTest : BaseEndPointUnitTest<OrcamentoParce
 
         IResult endPointResult = await _OrcamentoParcelasEndPoint.Patch(MockRequest.Object, ConfigurationsTest, _serviceOrcamentoParcela, 7, objectPatch);
         OkObjectResult results = new(endPointResult);
-        NotificationHandleSingle<OrcamentoParcelaDto>? returnPatch = (NotificationHandleSingle<OrcamentoParcelaDto>?)((Dictionary<string, object>)results.Value!.GetObjectPropertyValues()).First(x => x.Key == "Value").Value;
+        NotificationHandleSingle<OrcamentoParcelaDto>? returnPatch = (NotificationHandleSingle<OrcamentoParcelaDto>?)results.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
         Assert.False(returnPatch!.ContainError, string.Join(Environment.NewLine, returnPatch.Notifications));
         Assert.Equal(202, returnPatch.StatusCode);

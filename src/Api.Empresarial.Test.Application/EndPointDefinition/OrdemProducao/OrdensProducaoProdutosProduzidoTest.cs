@@ -38,7 +38,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
 
             // Act:
             var response = new OkObjectResult(await _OrdemProducaoProdutoProduzidosEndPoint.Get(MockRequest.Object
-                , ConfigurationsTest, _serviceOrdemProducaoProdutoProduzido, (int)3));
+                , ConfigurationsTest, _serviceOrdemProducaoProdutoProduzido, 3));
 
             var resultado = (NotificationHandleSingle<Dto.OrdemProducao.OrdemProducaoProdutoProduzidoDto>)
                 response.Value.GetObjectPropertyValues().Where(x => x.Key == "Value").First().Value;
@@ -63,7 +63,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
 
             // Act:
             var response = new OkObjectResult(await _OrdemProducaoProdutoProduzidosEndPoint.GetAll(MockRequest.Object
-                , ConfigurationsTest, _serviceOrdemProducaoProdutoProduzido, (int)1));
+                , ConfigurationsTest, _serviceOrdemProducaoProdutoProduzido, 1));
 
             var resultado = (NotificationHandleSingle<PageResultsDomain<Dto.OrdemProducao.OrdemProducaoProdutoProduzidoDto>>)
                 response.Value.GetObjectPropertyValues().Where(x => x.Key == "Value").First().Value;
@@ -129,7 +129,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
 
             // Act:
             var response = new OkObjectResult(await _OrdemProducaoProdutoProduzidosEndPoint.Alter(MockRequest.Object
-                , ConfigurationsTest, _serviceOrdemProducaoProdutoProduzido, (int)5, value));
+                , ConfigurationsTest, _serviceOrdemProducaoProdutoProduzido, 5, value));
 
             var resultado = (NotificationHandleSingle<Dto.OrdemProducao.OrdemProducaoProdutoProduzidoDto>)
                 response.Value.GetObjectPropertyValues().Where(x => x.Key == "Value").First().Value;
@@ -145,7 +145,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
             decimal? valorEsperado = resultado.Results.ValorTotalCustoConsumo;
 
             // // Consulta retorna somente um objeto no banco de dados:
-            var registroBanco = await RepositoryTest.Get((int)5);
+            var registroBanco = await RepositoryTest.Get(5);
             Assert.Equal(valorEsperado, registroBanco?.ValorTotalCustoConsumo);
         }
 
@@ -163,7 +163,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
 
             // Act:
             var response = new OkObjectResult(await _OrdemProducaoProdutoProduzidosEndPoint.Patch(MockRequest.Object
-                , ConfigurationsTest, _serviceOrdemProducaoProdutoProduzido, (int)7, valoresAlterados));
+                , ConfigurationsTest, _serviceOrdemProducaoProdutoProduzido, 7, valoresAlterados));
 
             var resultado = (NotificationHandleSingle<Dto.OrdemProducao.OrdemProducaoProdutoProduzidoDto>)
                 response.Value.GetObjectPropertyValues().Where(x => x.Key == "Value").First().Value;
@@ -179,7 +179,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
             decimal? valorEsperado = resultado.Results.ValorTotalCustoConsumo;
 
             // // Consulta retorna somente um objeto no banco de dados:
-            var registroBanco = await RepositoryTest.Get((int)7);
+            var registroBanco = await RepositoryTest.Get(7);
             Assert.Equal(valorEsperado, registroBanco?.ValorTotalCustoConsumo);
         }
     }

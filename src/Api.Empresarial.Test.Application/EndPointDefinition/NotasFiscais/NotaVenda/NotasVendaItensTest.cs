@@ -23,10 +23,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
         public NotasVendaItensTest() : base()
         {
             _NotaVendaItemEndPoint = new NotasVendaItens();
-            var unitOfWorkNotaVendaItem = UnitOfWorkTest;
-            var unitOfWorkNotaVenda = new UnitOfWork<NotaVendaDomain>(Context);
-
-            _serviceNotaVendaItem = new ServiceNotaVendaItem(ConfigurationsTest, MapperTest, unitOfWorkNotaVendaItem, unitOfWorkNotaVenda);
+            _serviceNotaVendaItem = new ServiceNotaVendaItem(ConfigurationsTest, MapperTest, UnitOfWorkTest, new UnitOfWork<NotaVendaDomain>(Context));
         }
 
         private protected override async void GetTest()

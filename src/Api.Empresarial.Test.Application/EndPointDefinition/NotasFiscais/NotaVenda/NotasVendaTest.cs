@@ -41,11 +41,11 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             OkObjectResult? result = new OkObjectResult(await _notaVendaEndPoint.Get(MockRequest.Object, ConfigurationsTest, _serviceNotaVenda, 3));
 
             Business.ValidateData.NotificationHandleSingle<NotaVendaDto> retorno =
-                (Business.ValidateData.NotificationHandleSingle<NotaVendaDto>)((Dictionary<string, object>)result.Value.GetObjectPropertyValues())
+                (Business.ValidateData.NotificationHandleSingle<NotaVendaDto>)result.Value.GetObjectPropertyValues()
                 .First(x => x.Key == "Value").Value;
 
             Assert.False(retorno.ContainError, string.Join(Environment.NewLine, retorno.Notifications));
-            Assert.Equal((int)StatusCodes.Status302Found, retorno.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, retorno.StatusCode);
             Assert.True(retorno.Results.CodigoLancamento == 3);
         }
 
@@ -56,11 +56,11 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             OkObjectResult result = new OkObjectResult(await _notaVendaEndPoint.GetAll(MockRequest.Object, ConfigurationsTest, _serviceNotaVenda, 1));
 
             Business.ValidateData.NotificationHandleSingle<PageResultsDomain<NotaVendaDto>> retorno =
-                (Business.ValidateData.NotificationHandleSingle<PageResultsDomain<NotaVendaDto>>)((Dictionary<string, object>)result.Value.GetObjectPropertyValues())
+                (Business.ValidateData.NotificationHandleSingle<PageResultsDomain<NotaVendaDto>>)result.Value.GetObjectPropertyValues()
                 .First(x => x.Key == "Value").Value;
 
             Assert.False(retorno.ContainError, string.Join(Environment.NewLine, retorno.Notifications));
-            Assert.Equal((int)StatusCodes.Status302Found, retorno.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, retorno.StatusCode);
 
             int quantidadeRegistros = retorno.Results.QuantidadeRegistros;
 
@@ -78,11 +78,11 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             OkObjectResult result = new OkObjectResult(await _notaVendaEndPoint.Add(MockRequest.Object, ConfigurationsTest, _serviceNotaVenda, objetoDto));
 
             Business.ValidateData.NotificationHandleSingle<NotaVendaDto> retorno =
-                (Business.ValidateData.NotificationHandleSingle<NotaVendaDto>)((Dictionary<string, object>)result.Value.GetObjectPropertyValues())
+                (Business.ValidateData.NotificationHandleSingle<NotaVendaDto>)result.Value.GetObjectPropertyValues()
                 .First(x => x.Key == "Value").Value;
 
             Assert.False(retorno.ContainError, string.Join(Environment.NewLine, retorno.Notifications));
-            Assert.Equal((int)StatusCodes.Status201Created, retorno.StatusCode);
+            Assert.Equal(StatusCodes.Status201Created, retorno.StatusCode);
             Assert.Equal(11, retorno.Results.CodigoLancamento);
 
             int totalRegistros = await RepositoryTest.GetCount();
@@ -99,11 +99,11 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             OkObjectResult result = new OkObjectResult(await _notaVendaEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _serviceNotaVenda, 5, objetoDto));
 
             Business.ValidateData.NotificationHandleSingle<NotaVendaDto> retorno =
-                (Business.ValidateData.NotificationHandleSingle<NotaVendaDto>)((Dictionary<string, object>)result.Value.GetObjectPropertyValues())
+                (Business.ValidateData.NotificationHandleSingle<NotaVendaDto>)result.Value.GetObjectPropertyValues()
                 .First(x => x.Key == "Value").Value;
 
             Assert.False(retorno.ContainError, string.Join(Environment.NewLine, retorno.Notifications));
-            Assert.Equal((int)StatusCodes.Status202Accepted, retorno.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, retorno.StatusCode);
             Assert.Equal(StatusLancamento.Recebido, retorno.Results.CodigoStatus);
 
             StatusLancamento? statusEsperado = retorno.Results.CodigoStatus;
@@ -123,11 +123,11 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             OkObjectResult result = new OkObjectResult(await _notaVendaEndPoint.Patch(MockRequest.Object, ConfigurationsTest, _serviceNotaVenda, 7, parametros));
 
             Business.ValidateData.NotificationHandleSingle<NotaVendaDto> retorno =
-                (Business.ValidateData.NotificationHandleSingle<NotaVendaDto>)((Dictionary<string, object>)result.Value.GetObjectPropertyValues())
+                (Business.ValidateData.NotificationHandleSingle<NotaVendaDto>)result.Value.GetObjectPropertyValues()
                 .First(x => x.Key == "Value").Value;
 
             Assert.False(retorno.ContainError, string.Join(Environment.NewLine, retorno.Notifications));
-            Assert.Equal((int)StatusCodes.Status202Accepted, retorno.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, retorno.StatusCode);
             Assert.Equal(5.615m, retorno.Results.ValorTotal);
 
             decimal? valorEsperado = retorno.Results.ValorTotal;
