@@ -4,6 +4,7 @@ using System.IdentityModel.Tokens.Jwt;
 using System.Linq;
 using System.Security.Claims;
 using System.Text;
+using Api.Empresarial.SharedLibraryClasses.Helpers;
 using Microsoft.Extensions.Configuration;
 using Microsoft.IdentityModel.Tokens;
 
@@ -52,7 +53,7 @@ namespace Api.Empresarial.Domain.Business.ValidateData
             }
             catch (Exception e)
             {
-                notifications.DefinitionStatusCode(401);
+                notifications.DefinitionStatusCode((int)CustomStatusCode.Unauthorized);
                 notifications.AddNotificationMessage(new Notification("Token", e.Message));
             }
 

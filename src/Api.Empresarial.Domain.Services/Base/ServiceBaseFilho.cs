@@ -1,5 +1,6 @@
 using Api.Empresarial.Domain.Business.ValidateData;
 using Api.Empresarial.Domain.Core.Interface.Repository;
+using Api.Empresarial.SharedLibraryClasses.Helpers;
 using AutoMapper;
 using System;
 using System.Net.Http;
@@ -29,7 +30,7 @@ namespace Api.Empresarial.Domain.Services.Base
             var codigoPai = _chavePai(dto);
             if (codigoPai != null && await _repositoryPai.Registros.GetNoTracking(codigoPai.Value) == null)
             {
-                notifications.DefinitionStatusCode(400);
+                notifications.DefinitionStatusCode((int)CustomStatusCode.BadRequest);
                 notifications.AddNotificationMessage(new Notification("ValidarRegrasNegocio", $"Não foi encontrado registro {typeof(DomainPai).Name.Replace("Domain", "")} com o código: {codigoPai}"));
             }
 

@@ -4,6 +4,7 @@ using Api.Empresarial.Domain.Core.Interface.Repository;
 using Api.Empresarial.Domain.Core.Interface.Service.Material;
 using Api.Empresarial.Domain.Material;
 using Api.Empresarial.Domain.Services.Base;
+using Api.Empresarial.SharedLibraryClasses.Helpers;
 using AutoMapper;
 using System;
 using System.Net.Http;
@@ -26,7 +27,7 @@ namespace Api.Empresarial.Domain.Services.Material
 
             if (!rgxTipoItem.IsMatch(materialDto.CodigoTipoItem ?? ""))
             {
-                notifications.DefinitionStatusCode(400);
+                notifications.DefinitionStatusCode((int)CustomStatusCode.BadRequest);
                 notifications.AddNotificationMessage(new Notification("ValidarRegrasNegocio", "Código do tipo do item inválido. Informe apenas números"));
             }
 
