@@ -7,6 +7,7 @@ using Api.Empresarial.Domain.Services.Base;
 using AutoMapper;
 using Microsoft.Extensions.Configuration;
 using System;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -30,7 +31,7 @@ namespace Api.Empresarial.Domain.Services.Empresa
                 var empresasCadastradas = await _unitOfWork.Registros.GetNoTracking(x => x.CodigoEmpresa == empresaDto.CodigoEmpresa);
                 if (empresasCadastradas?.Count > 0)
                 {
-                    notifications.DefinitionStatusCode(409);
+                    notifications.DefinitionStatusCode((int)HttpStatusCode.Conflict);
                     notifications.AddNotificationMessage(new Notification("ValidarRegrasNegocio", "Já existe cliente cadastrado com esse CPF/CNPJ"));
                     return notifications;
                 }

@@ -6,6 +6,7 @@ using Api.Empresarial.Domain.Entidade;
 using Api.Empresarial.Domain.Services.Base;
 using AutoMapper;
 using System;
+using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -31,7 +32,7 @@ namespace Api.Empresarial.Domain.Services.Entidade
                 var result = await _repositoryEntidade.Registros.GetNoTracking(x => x.NumeroCpfcnpj == entidadeDto.NumeroCpfcnpj);
                 if (result?.Count > 0)
                 {
-                    notifications.DefinitionStatusCode(409);
+                    notifications.DefinitionStatusCode((int)HttpStatusCode.Conflict);
                     notifications.AddNotificationMessage(new Notification("ValidarRegrasNegocio", "Já existe cliente cadastrado com esse CPF/CNPJ"));
                 }
             }
@@ -52,25 +53,25 @@ namespace Api.Empresarial.Domain.Services.Entidade
 
             if (!rgxCpfCnpj.IsMatch(entidadeDto.NumeroCpfcnpj))
             {
-                notifications.DefinitionStatusCode(409);
+                notifications.DefinitionStatusCode((int)HttpStatusCode.Conflict);
                 notifications.AddNotificationMessage(new Notification("ValidarRegrasNegocio", "Número do CPF/CNPJ inválido"));
             }
 
             if (!rgxCEP.IsMatch(entidadeDto.NumeroCep))
             {
-                notifications.DefinitionStatusCode(409);
+                notifications.DefinitionStatusCode((int)HttpStatusCode.Conflict);
                 notifications.AddNotificationMessage(new Notification("ValidarRegrasNegocio", "Número do CEP inválido. Informe no formato [00000-000]"));
             }
 
             if (!Int64.TryParse(entidadeDto.NumeroIe.Replace(".", "").Replace("-", ""), out _))
             {
-                notifications.DefinitionStatusCode(409);
+                notifications.DefinitionStatusCode((int)HttpStatusCode.Conflict);
                 notifications.AddNotificationMessage(new Notification("ValidarRegrasNegocio", "Número da IE inválido. Informe no formato [000.000.000]"));
             }
 
             if (!rgxRg.IsMatch(entidadeDto.NumeroRg ?? ""))
             {
-                notifications.DefinitionStatusCode(409);
+                notifications.DefinitionStatusCode((int)HttpStatusCode.Conflict);
                 notifications.AddNotificationMessage(new Notification("ValidarRegrasNegocio", "Número do RG inválido. Informe no formato [0000000000]"));
             }
 
