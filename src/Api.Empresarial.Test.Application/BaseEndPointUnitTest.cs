@@ -74,7 +74,7 @@ public abstract class BaseEndPointUnitTest<Domain, Dto> : BaseUnitTest
         var properties  = domain.GetType().GetProperties();
         PropertyInfo keyProperty = properties.Where(prop => prop.GetCustomAttributes(typeof(KeyAttribute), false).Any()).FirstOrDefault();
 
-        BaseEndPointUnitTest<Domain, Dto>.Seeds(domain, quantidadeRegistros, nomeChaveTabelaPai).ForEach(x =>
+        Seeds(domain, quantidadeRegistros, nomeChaveTabelaPai).ForEach(x =>
         {
 
             int id = (int)keyProperty?.GetValue(x)!;
@@ -96,7 +96,7 @@ public abstract class BaseEndPointUnitTest<Domain, Dto> : BaseUnitTest
     {
         var repositorio = new RepositoryBase<SqlServerContext, T>(ObterContext());
 
-        BaseEndPointUnitTest<Domain, Dto>.Seeds(domain, quantidadeRegistros, nomeChaveTabelaPai).ForEach(x =>
+        Seeds(domain, quantidadeRegistros, nomeChaveTabelaPai).ForEach(x =>
         {
             try
             {

@@ -25,27 +25,21 @@ public abstract class BaseUnitTest
     {
         var options = GenerateWebApplicationOptions();
 
-        var builder = WebApplication.CreateBuilder(options);
-
-        return builder;
+        return WebApplication.CreateBuilder(options);
     }
 
     private static WebApplicationOptions GenerateWebApplicationOptions()
     {
         var caminho = ReturnPathPresentation();
 
-        var options = new WebApplicationOptions { ContentRootPath = caminho };
-
-        return options;
+        return new WebApplicationOptions { ContentRootPath = caminho };
     }
 
     private static string? ReturnPathPresentation()
     {
         var caminho = Directory.GetParent(Environment.CurrentDirectory)?.Parent?.Parent?.Parent?.FullName ?? "";
 
-        var pathPresentation = Directory.GetDirectories(caminho).First(x => x.Contains("Api.Empresarial.Presentation"));
-
-        return pathPresentation;
+        return Directory.GetDirectories(caminho).First(x => x.Contains("Api.Empresarial.Presentation"));
     }
 
     internal static T DefinirValorPropriedadesRequeridas<T>(T objeto) where T : class => DefinirValorPropriedadesRequeridas<T>((object?)objeto);
