@@ -82,7 +82,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
             SeedRepository(new PedidoDomain(), _quantidadeRegistrosDomain);
 
             var request = DefinirValorPropriedadesRequeridas(new PedidoFormaPagamentoDto());
-            request.ValorValor = 1315 / 100m;
+            request.ValorValor = 13.15m;
 
             //Act
             var result = new OkObjectResult(await _pedidoFormaPagamentosEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _servicePedidoFormaPagamento, 5, request));
@@ -91,7 +91,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
             //Assert
             Assert.False(response.ContainError, string.Join(Environment.NewLine, response.Notifications));
             Assert.Equal(202, response.StatusCode);
-            Assert.Equal(1315 / 100m, response.Results.ValorValor);
+            Assert.Equal(13.15m, response.Results.ValorValor);
 
             var valorEsperado = response.Results.ValorValor;
             var retornoBanco = await RepositoryTest.Get(5);
@@ -112,7 +112,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
             //Assert
             Assert.False(response.ContainError, string.Join(Environment.NewLine, response.Notifications));
             Assert.Equal(202, response.StatusCode);
-            Assert.Equal(11315 / 100m, response.Results.ValorValor);
+            Assert.Equal(113.15m, response.Results.ValorValor);
 
             var valorEsperado = response.Results.ValorValor;
             var retornoBanco = await RepositoryTest.Get(7);

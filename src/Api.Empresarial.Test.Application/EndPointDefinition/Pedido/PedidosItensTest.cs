@@ -82,7 +82,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
             SeedRepository(new PedidoDomain(), _quantidadeRegistrosDomain);
             
             var request = DefinirValorPropriedadesRequeridas(new PedidoItemDto());
-            request.ValorBaseIpi = 1315 / 100m;
+            request.ValorBaseIpi = 13.15m;
 
             //Act
             var result = new OkObjectResult(await _pedidoItemsEndPoint.Alter(MockRequest.Object, ConfigurationsTest, _servicePedidoItem, 5, request));
@@ -91,7 +91,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
             //Assert
             Assert.False(response.ContainError, string.Join(Environment.NewLine, response.Notifications));
             Assert.Equal(202, response.StatusCode);
-            Assert.Equal(1315 / 100m, response.Results.ValorBaseIpi);
+            Assert.Equal(13.15m, response.Results.ValorBaseIpi);
 
             var valorEsperado = response.Results.ValorBaseIpi;
             var retornoBanco = await RepositoryTest.Get(5);
@@ -112,7 +112,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
             //Assert
             Assert.False(response.ContainError, string.Join(Environment.NewLine, response.Notifications));
             Assert.Equal(202, response.StatusCode);
-            Assert.Equal(11315 / 100m, response.Results.ValorBaseIpi);
+            Assert.Equal(113.15m, response.Results.ValorBaseIpi);
 
             var valorEsperado = response.Results.ValorBaseIpi;
             var retornoBanco = await RepositoryTest.Get(7);
