@@ -37,8 +37,8 @@ public sealed class CadastrosTest : BaseUnitTest
         var primeira = Notificacoes<EmpresaDto>(await endPoint.Add(_request, ConfigurationsTest, service, new EmpresaDto { CodigoEmpresa = 123 }));
         var segunda = Notificacoes<EmpresaDto>(await endPoint.Add(_request, ConfigurationsTest, service, new EmpresaDto { CodigoEmpresa = 123 }));
 
-        Assert.Equal(201, primeira.StatusCode);
-        Assert.Equal(409, segunda.StatusCode);
+        Assert.Equal(StatusCodes.Status201Created, primeira.StatusCode);
+        Assert.Equal(StatusCodes.Status409Conflict, segunda.StatusCode);
     }
 
     [Fact(DisplayName = "Add Entidade com CPF/CNPJ, CEP, IE e RG inválidos")]
@@ -48,7 +48,7 @@ public sealed class CadastrosTest : BaseUnitTest
 
         var notifications = Notificacoes<EntidadeDto>(await new Entidades().Add(_request, ConfigurationsTest, _servicos.GetRequiredService<IServiceEntidade>(), entidadeDto));
 
-        Assert.Equal(409, notifications.StatusCode);
+        Assert.Equal(StatusCodes.Status409Conflict, notifications.StatusCode);
         Assert.Equal(4, notifications.Notifications.Count(x => x.Key == "ValidarRegrasNegocio"));
     }
 
@@ -61,7 +61,7 @@ public sealed class CadastrosTest : BaseUnitTest
         var adicionada = Notificacoes<ConfiguracoPersonalizacaoDto>(await endPoint.Add(_request, ConfigurationsTest, service, new ConfiguracoPersonalizacaoDto { DescricaoConfiguracao = "Tema", ValorConfiguracao = "Escuro" }));
         var consultada = Notificacoes<ConfiguracoPersonalizacaoDto>(await endPoint.Get(_request, ConfigurationsTest, service, adicionada.Results.CodigoConfiguracao));
 
-        Assert.Equal(302, consultada.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, consultada.StatusCode);
         Assert.Equal("Escuro", consultada.Results.ValorConfiguracao);
     }
 

@@ -43,7 +43,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
 
         //Assert
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
-        Assert.Equal(302, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, notificationHandleSingle.StatusCode);
         Assert.True(notificationHandleSingle.Results.CodigoMaterial == 3);
     }
 
@@ -64,7 +64,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
 
         //Assert
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
-        Assert.Equal(302, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, notificationHandleSingle.StatusCode);
 
         int quantidadeRegistrosRetornado = notificationHandleSingle.Results.QuantidadeRegistros;
         int quantidadeRegistrosNoBanco = await RepositoryTest.GetCount(null);
@@ -92,7 +92,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
 
         //Assert
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
-        Assert.Equal(201, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status201Created, notificationHandleSingle.StatusCode);
         Assert.Equal(11, notificationHandleSingle.Results.CodigoMaterial);
         Assert.Equal(11, await RepositoryTest.GetCount(null));
     }
@@ -117,7 +117,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
 
         //Assert
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
-        Assert.Equal(202, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, notificationHandleSingle.StatusCode);
         Assert.Equal("Teste Alter", notificationHandleSingle.Results.DescricaoMaterial);
 
         var descricaoEsperada = notificationHandleSingle.Results.DescricaoMaterial;
@@ -147,7 +147,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
 
         //Assert
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
-        Assert.Equal(202, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, notificationHandleSingle.StatusCode);
         Assert.Equal("5656", notificationHandleSingle.Results.CodigoTipoItem);
 
         var descricaoEsperada = notificationHandleSingle.Results.CodigoTipoItem;
@@ -182,8 +182,8 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
         //Assert
         Assert.True(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
         Assert.Contains("ValidarRegrasNegocio", notificationHandleSingle.Notifications.First().Key); //Apenas a descrição do erro não é alterada ao alterar de idioma
-        Assert.Equal(400, notificationHandleSingle.StatusCode);
-        Assert.Equal(400, ((IStatusCodeHttpResult)actionResult).StatusCode);
+        Assert.Equal(StatusCodes.Status400BadRequest, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status400BadRequest, ((IStatusCodeHttpResult)actionResult).StatusCode);
     }
 
     [Fact(DisplayName = "Validar proteção contra alteração de chave primária")]
@@ -210,8 +210,8 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
         //Assert
         Assert.True(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
         Assert.Contains("Merge", notificationHandleSingle.Notifications.First().Key);
-        Assert.Equal(204, notificationHandleSingle.StatusCode);
-        Assert.Equal(200, ((IStatusCodeHttpResult)iResult).StatusCode);
+        Assert.Equal(StatusCodes.Status204NoContent, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status200OK, ((IStatusCodeHttpResult)iResult).StatusCode);
     }
 
     [Fact(DisplayName = "Delete registro por ID")]
@@ -226,7 +226,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
 
         //Assert
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
-        Assert.Equal(200, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status200OK, notificationHandleSingle.StatusCode);
         Assert.Null(await RepositoryTest.GetNoTracking(9));
     }
 
@@ -244,7 +244,7 @@ public sealed class MateriaisTest : BaseEndPointUnitTest<MaterialDomain, Materia
         var notificationHandleSingle = (NotificationHandleSingle<MaterialDto>)iResult.GetObjectPropertyValues()["Value"];
 
         //Assert
-        Assert.Equal(401, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status401Unauthorized, notificationHandleSingle.StatusCode);
         Assert.Null(notificationHandleSingle.Results);
     }
     #endregion Teste Validação

@@ -36,7 +36,7 @@ public sealed class OrcamentoFormasPagamentosTest : BaseEndPointUnitTest<Orcamen
 			NotificationHandleSingle<OrcamentoFormaPagamentoDto>;
 
 		Assert.False(endPointValue!.ContainError, string.Join(Environment.NewLine, endPointValue.Notifications));
-		Assert.Equal(302, endPointValue.StatusCode);
+		Assert.Equal(StatusCodes.Status302Found, endPointValue.StatusCode);
 		Assert.True(endPointValue.Results.CodigoPagamento==3);
 	}
 
@@ -51,7 +51,7 @@ public sealed class OrcamentoFormasPagamentosTest : BaseEndPointUnitTest<Orcamen
 			NotificationHandleSingle<PageResultsDomain<OrcamentoFormaPagamentoDto>>;
 
 		Assert.False(endPointValue!.ContainError, string.Join(Environment.NewLine, endPointValue.Notifications));
-		Assert.Equal(302, endPointValue.StatusCode);
+		Assert.Equal(StatusCodes.Status302Found, endPointValue.StatusCode);
 		
 		var quantidadeRegistroRetornadoEndpoint = endPointValue.Results.QuantidadeRegistros;
 		var quantidadeRegistroBancoDados = await RepositoryTest.GetCount();
@@ -73,7 +73,7 @@ public sealed class OrcamentoFormasPagamentosTest : BaseEndPointUnitTest<Orcamen
 			NotificationHandleSingle<OrcamentoFormaPagamentoDto>;
 
 		Assert.False(endPointValue!.ContainError, string.Join(Environment.NewLine, endPointValue.Notifications));
-		Assert.Equal(201, endPointValue.StatusCode);
+		Assert.Equal(StatusCodes.Status201Created, endPointValue.StatusCode);
 		Assert.Equal(11, endPointValue.Results.CodigoPagamento);
 
 		var quantidadeRegistroBancoDados = await RepositoryTest.GetCount();
@@ -96,7 +96,7 @@ public sealed class OrcamentoFormasPagamentosTest : BaseEndPointUnitTest<Orcamen
 			.Value as NotificationHandleSingle<OrcamentoFormaPagamentoDto>;
 
 		Assert.False(endPointValue!.ContainError, string.Join(Environment.NewLine, endPointValue.Notifications));
-		Assert.Equal(202, endPointValue.StatusCode);
+		Assert.Equal(StatusCodes.Status202Accepted, endPointValue.StatusCode);
 
 		Assert.Equal(1.45m, endPointValue.Results.ValorTotalJurosCompostos);
 
@@ -122,7 +122,7 @@ public sealed class OrcamentoFormasPagamentosTest : BaseEndPointUnitTest<Orcamen
 			.Value as NotificationHandleSingle<OrcamentoFormaPagamentoDto>;
 
 		Assert.False(endPointValue!.ContainError, string.Join(Environment.NewLine, endPointValue.Notifications));
-		Assert.Equal(202, endPointValue.StatusCode);
+		Assert.Equal(StatusCodes.Status202Accepted, endPointValue.StatusCode);
 
 		Assert.Equal(7.15m, endPointValue.Results.ValorTotalJurosCompostos);
 

@@ -56,7 +56,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Orcamento
             #region Assert
 
             Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications!));
-            Assert.Equal(302, notificationHandleSingle.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, notificationHandleSingle.StatusCode);
             Assert.True(notificationHandleSingle.Results!.CodigoId == codigoId);
 
             #endregion
@@ -83,7 +83,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Orcamento
             #region Assert
 
             Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications!));
-            Assert.Equal(302, notificationHandleSingle.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, notificationHandleSingle.StatusCode);
             int? quantidadeRegistrosRetornadosEndPoint = notificationHandleSingle.Results!.QuantidadeRegistros;
             int quantidadeRegistrosBancoDados = await RepositoryTest.GetCount();
             Assert.True(quantidadeRegistrosRetornadosEndPoint == quantidadeRegistrosBancoDados, "Quantidade de registros retornados não é igual a quantidade de registros no banco de dados.");

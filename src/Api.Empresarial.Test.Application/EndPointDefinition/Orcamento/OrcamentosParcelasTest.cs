@@ -35,7 +35,7 @@ public sealed class OrcamentosParcelasTest : BaseEndPointUnitTest<OrcamentoParce
         NotificationHandleSingle<OrcamentoParcelaDto>? validData = (NotificationHandleSingle<OrcamentoParcelaDto>?)results.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
         Assert.False(validData!.ContainError, string.Join(Environment.NewLine, validData.Notifications));
-        Assert.Equal(302, validData.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, validData.StatusCode);
         Assert.True(validData.Results.CodigoId == 3);
     }
 
@@ -49,7 +49,7 @@ public sealed class OrcamentosParcelasTest : BaseEndPointUnitTest<OrcamentoParce
         NotificationHandleSingle<PageResultsDomain<OrcamentoParcelaDto>>? validData = (NotificationHandleSingle<PageResultsDomain<OrcamentoParcelaDto>>?)results.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
         Assert.False(validData!.ContainError, string.Join(Environment.NewLine, validData.Notifications));
-        Assert.Equal(302, validData.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, validData.StatusCode);
         int qtdRegistroRetornado = validData.Results.QuantidadeRegistros;
         int qtdRegistroBanco = await RepositoryTest.GetCount();
         Assert.True(qtdRegistroRetornado == qtdRegistroBanco, "Quantidade de registros retornados não é igual a quantidade de registros no banco de dados.");
@@ -68,7 +68,7 @@ public sealed class OrcamentosParcelasTest : BaseEndPointUnitTest<OrcamentoParce
         NotificationHandleSingle<OrcamentoParcelaDto>? returnAdd = (NotificationHandleSingle<OrcamentoParcelaDto>?)results.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
         Assert.False(returnAdd!.ContainError, string.Join(Environment.NewLine, returnAdd.Notifications));
-        Assert.Equal(201, returnAdd.StatusCode);
+        Assert.Equal(StatusCodes.Status201Created, returnAdd.StatusCode);
         Assert.Equal(11, returnAdd.Results.CodigoId);
         Assert.Equal(11, await RepositoryTest.GetCount());
     }
@@ -87,7 +87,7 @@ public sealed class OrcamentosParcelasTest : BaseEndPointUnitTest<OrcamentoParce
         NotificationHandleSingle<OrcamentoParcelaDto>? returnAlter = (NotificationHandleSingle<OrcamentoParcelaDto>?)results.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
         Assert.False(returnAlter!.ContainError, string.Join(Environment.NewLine, returnAlter.Notifications));
-        Assert.Equal(202, returnAlter.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, returnAlter.StatusCode);
         Assert.Equal(1.45M, returnAlter.Results.ValorParcela);
 
         decimal? newValueParcela = returnAlter.Results.ValorParcela;
@@ -108,7 +108,7 @@ public sealed class OrcamentosParcelasTest : BaseEndPointUnitTest<OrcamentoParce
         NotificationHandleSingle<OrcamentoParcelaDto>? returnPatch = (NotificationHandleSingle<OrcamentoParcelaDto>?)results.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
         Assert.False(returnPatch!.ContainError, string.Join(Environment.NewLine, returnPatch.Notifications));
-        Assert.Equal(202, returnPatch.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, returnPatch.StatusCode);
         Assert.Equal(7.15M, returnPatch.Results.ValorParcela);
 
         decimal? newValueParcela = returnPatch.Results.ValorParcela;

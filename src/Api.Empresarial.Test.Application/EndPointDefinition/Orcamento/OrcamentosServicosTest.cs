@@ -66,7 +66,7 @@ public sealed class OrcamentosServicosTest : BaseEndPointUnitTest<OrcamentoServi
         Assert.False(resultExpected.ContainError, string.Join(Environment.NewLine, resultExpected.Notifications));
 
         //Verifica se e é esperado o status code de success ou não
-        Assert.Equal(302, resultExpected.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, resultExpected.StatusCode);
 
         //Verificando se foi retornado o registo em questão
         Assert.True(resultExpected.Results.CodigoId == 3);
@@ -92,7 +92,7 @@ public sealed class OrcamentosServicosTest : BaseEndPointUnitTest<OrcamentoServi
         Assert.False(resultExpected.ContainError, string.Join(Environment.NewLine, resultExpected.Notifications));
 
         //Verifica se e é esperado o status code de success ou não
-        Assert.Equal(302, resultExpected.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, resultExpected.StatusCode);
 
         //Quantidade de registros retornados na pesquisa
         var count = resultExpected.Results.QuantidadeRegistros;
@@ -128,7 +128,7 @@ public sealed class OrcamentosServicosTest : BaseEndPointUnitTest<OrcamentoServi
         Assert.False(resultExpected.ContainError, string.Join(Environment.NewLine, resultExpected.Notifications));
 
         //Verifica se e é esperado o status code de success ou não
-        Assert.Equal(201, resultExpected.StatusCode);
+        Assert.Equal(StatusCodes.Status201Created, resultExpected.StatusCode);
 
         //Validando o retorno do primary key do registro inserido
         Assert.Equal(_quantidadeRegistrosDomain + 1, resultExpected.Results.CodigoId);
@@ -163,7 +163,7 @@ public sealed class OrcamentosServicosTest : BaseEndPointUnitTest<OrcamentoServi
         Assert.False(resultExpected.ContainError, string.Join(Environment.NewLine, resultExpected.Notifications));
 
         //Verifica se e é esperado o status code de success ou não
-        Assert.Equal(202, resultExpected.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, resultExpected.StatusCode);
 
         //Validando o valor alterado no registro
         Assert.Equal(1.45m, resultExpected.Results.ValorUnitario);
@@ -199,7 +199,7 @@ public sealed class OrcamentosServicosTest : BaseEndPointUnitTest<OrcamentoServi
         Assert.False(resultExpected.ContainError, string.Join(Environment.NewLine, resultExpected.Notifications));
 
         //Verifica se e é esperado o status code de success ou não
-        Assert.Equal(202, resultExpected.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, resultExpected.StatusCode);
 
         //Validando o valor alterado no registro
         Assert.Equal(7.15m, resultExpected.Results.ValorUnitario);

@@ -65,7 +65,7 @@ public sealed class OrcamentosTest : BaseEndPointUnitTest<OrcamentoDomain, Orcam
         Assert.False(resultExpected.ContainError, string.Join(Environment.NewLine, resultExpected.Notifications));
 
         //Verifica se e é esperado o status code de success ou não
-        Assert.Equal(302, resultExpected.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, resultExpected.StatusCode);
 
         //Verificando se foi retornado o registo em questão
         Assert.True(resultExpected.Results.CodigoOrcamento == 3);
@@ -91,7 +91,7 @@ public sealed class OrcamentosTest : BaseEndPointUnitTest<OrcamentoDomain, Orcam
         Assert.False(resultExpected.ContainError, string.Join(Environment.NewLine, resultExpected.Notifications));
 
         //Verifica se e é esperado o status code de success ou não
-        Assert.Equal(302, resultExpected.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, resultExpected.StatusCode);
 
         //Quantidade de registros retornados na pesquisa
         var count = resultExpected.Results.QuantidadeRegistros;
@@ -126,7 +126,7 @@ public sealed class OrcamentosTest : BaseEndPointUnitTest<OrcamentoDomain, Orcam
         Assert.False(resultExpected.ContainError, string.Join(Environment.NewLine, resultExpected.Notifications));
 
         //Verifica se e é esperado o status code de success ou não
-        Assert.Equal(201, resultExpected.StatusCode);
+        Assert.Equal(StatusCodes.Status201Created, resultExpected.StatusCode);
 
         //Validando o retorno do primary key do registro inserido
         Assert.Equal(_quantidadeRegistrosDomain + 1, resultExpected.Results.CodigoOrcamento);
@@ -160,7 +160,7 @@ public sealed class OrcamentosTest : BaseEndPointUnitTest<OrcamentoDomain, Orcam
         Assert.False(resultExpected.ContainError, string.Join(Environment.NewLine, resultExpected.Notifications));
 
         //Verifica se e é esperado o status code de success ou não
-        Assert.Equal(202, resultExpected.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, resultExpected.StatusCode);
 
         //Validando o valor alterado no registro
         Assert.Equal(1.45m, resultExpected.Results.ValorTotal);
@@ -195,7 +195,7 @@ public sealed class OrcamentosTest : BaseEndPointUnitTest<OrcamentoDomain, Orcam
         Assert.False(resultExpected.ContainError, string.Join(Environment.NewLine, resultExpected.Notifications));
 
         //Verifica se e é esperado o status code de success ou não
-        Assert.Equal(202, resultExpected.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, resultExpected.StatusCode);
 
         //Validando o valor alterado no registro
         Assert.Equal(7.15m, resultExpected.Results.ValorTotal);

@@ -36,7 +36,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemCompra
             var notification = (NotificationHandleSingle<OrdemCompraItemDto>)retorno.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
             
             Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-            Assert.Equal(302, notification.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, notification.StatusCode);
             Assert.True(notification.Results.CodigoId == 3);
         }
 
@@ -51,7 +51,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemCompra
             var notification = (NotificationHandleSingle<PageResultsDomain<OrdemCompraItemDto>>)retorno.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
             
             Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-            Assert.Equal(302, notification.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, notification.StatusCode);
 
             var quantidadeRegistrosRetornados = notification.Results.QuantidadeRegistros;
 
@@ -76,7 +76,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemCompra
             var notification = (NotificationHandleSingle<OrdemCompraItemDto>)retorno.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
             
             Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-            Assert.Equal(201, notification.StatusCode);
+            Assert.Equal(StatusCodes.Status201Created, notification.StatusCode);
             Assert.Equal(_quantidadeRegistrosDomain + 1, notification.Results.CodigoId);
             
             Assert.Equal(_quantidadeRegistrosDomain + 1, await RepositoryTest.GetCount(null));
@@ -100,7 +100,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemCompra
             var notification = (NotificationHandleSingle<OrdemCompraItemDto>)retorno.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
             
             Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-            Assert.Equal(202, notification.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, notification.StatusCode);
             Assert.Equal(valor, notification.Results.ValorTotal);
             
             decimal? valorAlterado = notification.Results.ValorTotal;
@@ -128,7 +128,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemCompra
             var notification = (NotificationHandleSingle<OrdemCompraItemDto>)retorno.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
             
             Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-            Assert.Equal(202, notification.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, notification.StatusCode);
             Assert.Equal(7.15M, notification.Results.ValorTotal);
             
             decimal? valorAlterado = notification.Results.ValorTotal;
@@ -150,7 +150,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemCompra
             var notification = (NotificationHandleSingle<OrdemCompraItemDto>)actionResult.GetObjectPropertyValues()["Value"];
 
             Assert.Equal("ValidarRegrasNegocio", notification.Notifications.Single().Key);
-            Assert.Equal(400, notification.StatusCode);
+            Assert.Equal(StatusCodes.Status400BadRequest, notification.StatusCode);
         }
     }
 }

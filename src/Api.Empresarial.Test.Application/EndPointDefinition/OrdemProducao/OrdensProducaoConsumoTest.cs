@@ -57,7 +57,7 @@ public sealed class OrdensProducaoConsumoTest : BaseEndPointUnitTest<OrdemProduc
 
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
 
-        Assert.Equal(302, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, notificationHandleSingle.StatusCode);
 
         Assert.True(notificationHandleSingle.Results.CodigoId == 3);
     }
@@ -78,7 +78,7 @@ public sealed class OrdensProducaoConsumoTest : BaseEndPointUnitTest<OrdemProduc
 
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
 
-        Assert.Equal(302, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, notificationHandleSingle.StatusCode);
 
         var quantidadeFiltrada = notificationHandleSingle.Results.QuantidadeRegistros;
 
@@ -107,7 +107,7 @@ public sealed class OrdensProducaoConsumoTest : BaseEndPointUnitTest<OrdemProduc
 
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
 
-        Assert.Equal(201, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status201Created, notificationHandleSingle.StatusCode);
 
         Assert.Equal(11, notificationHandleSingle.Results.CodigoId);
 
@@ -136,7 +136,7 @@ public sealed class OrdensProducaoConsumoTest : BaseEndPointUnitTest<OrdemProduc
 
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
 
-        Assert.Equal(202, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, notificationHandleSingle.StatusCode);
 
         Assert.Equal(11583.15M, notificationHandleSingle.Results.ValorCustoMedio);
 
@@ -170,7 +170,7 @@ public sealed class OrdensProducaoConsumoTest : BaseEndPointUnitTest<OrdemProduc
 
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
 
-        Assert.Equal(202, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, notificationHandleSingle.StatusCode);
 
         Assert.Equal(11583.15M, notificationHandleSingle.Results.ValorCustoMedio);
 

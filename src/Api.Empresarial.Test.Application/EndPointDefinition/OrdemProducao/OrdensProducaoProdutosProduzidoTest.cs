@@ -47,7 +47,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
 
             // Assert:
             Assert.False(resultado.ContainError, allMessages);
-            Assert.Equal(302, resultado.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, resultado.StatusCode);
             
             Assert.True(resultado.Results.CodigoId == 3);
         }
@@ -72,7 +72,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
 
             // Assert:
             Assert.False(resultado.ContainError, allMessages);
-            Assert.Equal(302, resultado.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, resultado.StatusCode);
 
             var quantidadeRegistros = resultado.Results.QuantidadeRegistros;
             var registrosDataBase = await RepositoryTest.GetCount();
@@ -105,7 +105,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
 
             // Assert:
             Assert.False(resultado.ContainError, allMessages);
-            Assert.Equal(201, resultado.StatusCode);
+            Assert.Equal(StatusCodes.Status201Created, resultado.StatusCode);
 
             Assert.Equal(11, resultado.Results!.CodigoId);
 
@@ -138,7 +138,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
 
             // Assert:
             Assert.False(resultado.ContainError, allMessages);
-            Assert.Equal(202, resultado.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, resultado.StatusCode);
 
             Assert.Equal(13.15m, resultado.Results.ValorTotalCustoConsumo);
 
@@ -172,7 +172,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
 
             // Assert:
             Assert.False(resultado.ContainError, allMessages);
-            Assert.Equal(202, resultado.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, resultado.StatusCode);
 
             Assert.Equal(113.15m, resultado.Results.ValorTotalCustoConsumo);
 

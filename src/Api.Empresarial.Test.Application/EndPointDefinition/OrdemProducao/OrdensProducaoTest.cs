@@ -34,7 +34,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
             var notification = (NotificationHandleSingle<OrdemProducaoDto>)retorno.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
             
             Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-            Assert.Equal(302, notification.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, notification.StatusCode);
             Assert.True(notification.Results.CodigoEntrada == 3);
         }
 
@@ -49,7 +49,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
             var notification = (NotificationHandleSingle<PageResultsDomain<OrdemProducaoDto>>)retorno.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
             
             Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-            Assert.Equal(302, notification.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, notification.StatusCode);
 
             var quantidadeRegistrosRetornados = notification.Results.QuantidadeRegistros;
 
@@ -73,7 +73,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
             var notification = (NotificationHandleSingle<OrdemProducaoDto>)retorno.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
             
             Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-            Assert.Equal(201, notification.StatusCode);
+            Assert.Equal(StatusCodes.Status201Created, notification.StatusCode);
             Assert.Equal(_quantidadeRegistrosDomain + 1, notification.Results.CodigoEntrada);
             
             Assert.Equal(_quantidadeRegistrosDomain + 1, await RepositoryTest.GetCount(null));
@@ -96,7 +96,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
             var notification = (NotificationHandleSingle<OrdemProducaoDto>)retorno.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
             
             Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-            Assert.Equal(202, notification.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, notification.StatusCode);
             Assert.Equal(valor, notification.Results.ValorOrdemProducao);
             
             decimal? valorAlterado = notification.Results.ValorOrdemProducao;
@@ -124,7 +124,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.OrdemProducao
             var notification = (NotificationHandleSingle<OrdemProducaoDto>)retorno.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
             
             Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-            Assert.Equal(202, notification.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, notification.StatusCode);
             Assert.Equal(11583.15M, notification.Results.ValorOrdemProducao);
             
             decimal? valorAlterado = notification.Results.ValorOrdemProducao;

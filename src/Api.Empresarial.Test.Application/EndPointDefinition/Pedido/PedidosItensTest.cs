@@ -37,7 +37,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
 
             //Assert
             Assert.False(response.ContainError, string.Join(Environment.NewLine, response.Notifications));
-            Assert.Equal(302, response.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, response.StatusCode);
             Assert.True(response.Results.CodigoId == 3);
         }
 
@@ -51,7 +51,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
 
             //Assert
             Assert.False(response.ContainError, string.Join(Environment.NewLine, response.Notifications));
-            Assert.Equal(302, response.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, response.StatusCode);
             var quantidadeRegistros = response.Results.QuantidadeRegistros;
             var quantidadeRegistrosRepository = await RepositoryTest.GetCount();
             Assert.True(quantidadeRegistros == quantidadeRegistrosRepository, "Quantidade de registros retornados não é igual a quantidade de registros no banco de dados.");
@@ -70,7 +70,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
 
             //Assert
             Assert.False(response.ContainError, string.Join(Environment.NewLine, response.Notifications));
-            Assert.Equal(201, response.StatusCode);
+            Assert.Equal(StatusCodes.Status201Created, response.StatusCode);
             Assert.Equal(11, response.Results.CodigoId);
             Assert.Equal(11, await RepositoryTest.GetCount());
         }
@@ -90,7 +90,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
 
             //Assert
             Assert.False(response.ContainError, string.Join(Environment.NewLine, response.Notifications));
-            Assert.Equal(202, response.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, response.StatusCode);
             Assert.Equal(13.15m, response.Results.ValorBaseIpi);
 
             var valorEsperado = response.Results.ValorBaseIpi;
@@ -111,7 +111,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
 
             //Assert
             Assert.False(response.ContainError, string.Join(Environment.NewLine, response.Notifications));
-            Assert.Equal(202, response.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, response.StatusCode);
             Assert.Equal(113.15m, response.Results.ValorBaseIpi);
 
             var valorEsperado = response.Results.ValorBaseIpi;

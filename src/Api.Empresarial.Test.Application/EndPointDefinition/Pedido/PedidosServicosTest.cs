@@ -40,7 +40,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
             var resultado = (NotificationHandleSingle<PedidoServicoDto>)(result.Value.GetObjectPropertyValues().Where(x => x.Key == "Value").First()).Value;
 
             Assert.False(resultado.ContainError, string.Join(Environment.NewLine, resultado.Notifications));
-            Assert.Equal(302, resultado.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, resultado.StatusCode);
             Assert.True(resultado.Results.CodigoId == 3);
         }
 
@@ -54,7 +54,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
             var resultado = (NotificationHandleSingle<PageResultsDomain<PedidoServicoDto>>)(result.Value.GetObjectPropertyValues().Where(x => x.Key == "Value").First()).Value;
 
             Assert.False(resultado.ContainError, string.Join(Environment.NewLine, resultado.Notifications));
-            Assert.Equal(302, resultado.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, resultado.StatusCode);
 
             int quantidadeRegistroNaPaginaSolicitada = resultado.Results.QuantidadeRegistros;
             Assert.True(quantidadeRegistroNaPaginaSolicitada == await RepositoryTest.GetCount(), "Quantidade de registros retornados não é igual a quantidade de registros no banco de dados.");
@@ -73,7 +73,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
             var resultado = (NotificationHandleSingle<PedidoServicoDto>)(result.Value.GetObjectPropertyValues().Where(x => x.Key == "Value").First()).Value;
 
             Assert.False(resultado.ContainError, string.Join(Environment.NewLine, resultado.Notifications));
-            Assert.Equal(201, resultado.StatusCode);
+            Assert.Equal(StatusCodes.Status201Created, resultado.StatusCode);
 
             Assert.Equal(11, resultado.Results.CodigoId);
             Assert.Equal(11, await RepositoryTest.GetCount());
@@ -93,7 +93,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
             var resultado = (NotificationHandleSingle<PedidoServicoDto>)(result.Value.GetObjectPropertyValues().Where(x => x.Key == "Value").First()).Value;
 
             Assert.False(resultado.ContainError, string.Join(Environment.NewLine, resultado.Notifications));
-            Assert.Equal(202, resultado.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, resultado.StatusCode);
             Assert.Equal(13.15m, resultado.Results.AliquotaPis);
 
             decimal? expected = resultado.Results.AliquotaPis;
@@ -114,7 +114,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.Pedido
             var resultado = (NotificationHandleSingle<PedidoServicoDto>)(result.Value.GetObjectPropertyValues().Where(x => x.Key == "Value").First()).Value;
 
             Assert.False(resultado.ContainError, string.Join(Environment.NewLine, resultado.Notifications));
-            Assert.Equal(202, resultado.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, resultado.StatusCode);
             Assert.Equal(11.15m, resultado.Results.AliquotaPis);
 
             decimal? expected = resultado.Results.AliquotaPis;

@@ -56,7 +56,7 @@ public sealed class PedidosTest : BaseEndPointUnitTest<PedidoDomain, PedidoDto>
 
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
 
-        Assert.Equal(302, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, notificationHandleSingle.StatusCode);
 
         Assert.True(notificationHandleSingle.Results.CodigoPedido == 3);
     }
@@ -77,7 +77,7 @@ public sealed class PedidosTest : BaseEndPointUnitTest<PedidoDomain, PedidoDto>
 
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
 
-        Assert.Equal(302, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, notificationHandleSingle.StatusCode);
 
         var quantidadeFiltrada = notificationHandleSingle.Results.QuantidadeRegistros;
 
@@ -104,7 +104,7 @@ public sealed class PedidosTest : BaseEndPointUnitTest<PedidoDomain, PedidoDto>
 
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
 
-        Assert.Equal(201, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status201Created, notificationHandleSingle.StatusCode);
 
         Assert.Equal(11, notificationHandleSingle.Results.CodigoPedido);
 
@@ -131,7 +131,7 @@ public sealed class PedidosTest : BaseEndPointUnitTest<PedidoDomain, PedidoDto>
 
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
 
-        Assert.Equal(202, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, notificationHandleSingle.StatusCode);
 
         Assert.Equal(13.15M, notificationHandleSingle.Results.ValorMateriais);
 
@@ -163,7 +163,7 @@ public sealed class PedidosTest : BaseEndPointUnitTest<PedidoDomain, PedidoDto>
 
         Assert.False(notificationHandleSingle.ContainError, string.Join(Environment.NewLine, notificationHandleSingle.Notifications));
 
-        Assert.Equal(202, notificationHandleSingle.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, notificationHandleSingle.StatusCode);
 
         Assert.Equal(113.15M, notificationHandleSingle.Results.ValorMateriais);
 

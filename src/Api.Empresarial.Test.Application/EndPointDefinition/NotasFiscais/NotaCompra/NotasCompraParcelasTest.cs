@@ -32,7 +32,7 @@ public sealed class NotasCompraParcelasTest : BaseEndPointUnitTest<NotaCompraPar
                                                                         First(x => x.Key == "Value").Value;
 
         Assert.False(resultValue.ContainError, string.Join(Environment.NewLine, resultValue.Notifications));
-        Assert.Equal(302, resultValue.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, resultValue.StatusCode);
         Assert.True(resultValue.Results.CodigoId == 3);
     }
 
@@ -47,7 +47,7 @@ public sealed class NotasCompraParcelasTest : BaseEndPointUnitTest<NotaCompraPar
                                                                                             First(x => x.Key == "Value").Value;
 
         Assert.False(resultValue.ContainError, string.Join(Environment.NewLine, resultValue.Notifications));
-        Assert.Equal(302, resultValue.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, resultValue.StatusCode);
 
         int quantidadeRegistrosTabelaResultado = resultValue.Results.QuantidadeRegistros;
         int totalDeRegistrosPersistido = await RepositoryTest.GetCount();
@@ -69,7 +69,7 @@ public sealed class NotasCompraParcelasTest : BaseEndPointUnitTest<NotaCompraPar
                                                                         First(x => x.Key == "Value").Value;
 
         Assert.False(resultValue.ContainError, string.Join(Environment.NewLine, resultValue.Notifications));
-        Assert.Equal(201, resultValue.StatusCode);
+        Assert.Equal(StatusCodes.Status201Created, resultValue.StatusCode);
         Assert.Equal(11, resultValue.Results.CodigoId);
         Assert.Equal(11, await RepositoryTest.GetCount());
     }
@@ -89,7 +89,7 @@ public sealed class NotasCompraParcelasTest : BaseEndPointUnitTest<NotaCompraPar
                                                                         First(x => x.Key == "Value").Value;
 
         Assert.False(resultValue.ContainError, string.Join(Environment.NewLine, resultValue.Notifications));
-        Assert.Equal(202, resultValue.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, resultValue.StatusCode);
         Assert.Equal(13.05m, resultValue.Results.ValorParcela);
 
         decimal? valorItem = resultValue.Results.ValorParcela;
@@ -110,7 +110,7 @@ public sealed class NotasCompraParcelasTest : BaseEndPointUnitTest<NotaCompraPar
                                                                         First(x => x.Key == "Value").Value;
 
         Assert.False(resultValue.ContainError, string.Join(Environment.NewLine, resultValue.Notifications));
-        Assert.Equal(202, resultValue.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, resultValue.StatusCode);
         Assert.Equal(3.615m, resultValue.Results.ValorParcela);
 
         decimal? valorItem = resultValue.Results.ValorParcela;

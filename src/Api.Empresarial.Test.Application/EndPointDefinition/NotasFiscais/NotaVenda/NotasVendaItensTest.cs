@@ -40,7 +40,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             var handleNotification = (NotificationHandleSingle<NotaVendaItemDto>)objectResult.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
             Assert.False(handleNotification.ContainError, string.Join(System.Environment.NewLine, handleNotification.Notifications));
-            Assert.Equal(302, handleNotification.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, handleNotification.StatusCode);
             Assert.True(handleNotification.Results.CodigoId == (_quantidadeRegistrosDomain / 3));
         }
 
@@ -57,7 +57,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             var handleNotification = (NotificationHandleSingle<PageResultsDomain<NotaVendaItemDto>>)objectResult.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
             Assert.False(handleNotification.ContainError, string.Join(System.Environment.NewLine, handleNotification.Notifications));
-            Assert.Equal(302, handleNotification.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, handleNotification.StatusCode);
 
             var quantidadeRetornadaHandle = handleNotification.Results.QuantidadeRegistros;
             var quantidadeRetornadaDomain = await RepositoryTest.GetCount();
@@ -81,7 +81,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             var handleNotification = (NotificationHandleSingle<NotaVendaItemDto>)objectResult.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
             Assert.False(handleNotification.ContainError, string.Join(System.Environment.NewLine, handleNotification.Notifications));
-            Assert.Equal(201, handleNotification.StatusCode);
+            Assert.Equal(StatusCodes.Status201Created, handleNotification.StatusCode);
             Assert.Equal(_quantidadeRegistrosDomain + 1, handleNotification.Results.CodigoId);
 
             Assert.Equal(_quantidadeRegistrosDomain + 1, await RepositoryTest.GetCount());
@@ -107,7 +107,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             var handleNotification = (NotificationHandleSingle<NotaVendaItemDto>)objectResult.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
             Assert.False(handleNotification.ContainError, string.Join(System.Environment.NewLine, handleNotification.Notifications));
-            Assert.Equal(202, handleNotification.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, handleNotification.StatusCode);
             Assert.Equal(120.5M, handleNotification.Results.ValorUnitario);
 
             decimal? value = handleNotification.Results.ValorUnitario;
@@ -133,7 +133,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             var handleNotification = (NotificationHandleSingle<NotaVendaItemDto>)objectResult.Value.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
             Assert.False(handleNotification.ContainError, string.Join(System.Environment.NewLine, handleNotification.Notifications));
-            Assert.Equal(202, handleNotification.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, handleNotification.StatusCode);
             Assert.Equal(5.615M, handleNotification.Results.ValorUnitario);
 
             decimal? value = handleNotification.Results.ValorUnitario;

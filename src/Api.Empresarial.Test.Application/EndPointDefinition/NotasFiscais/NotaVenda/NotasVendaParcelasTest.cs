@@ -37,7 +37,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             var notificationHandler = (NotificationHandleSingle<NotaVendaParcelaDto>)objectResult!.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
             Assert.False(notificationHandler.ContainError, string.Join(Environment.NewLine, notificationHandler.Notifications));
-            Assert.Equal(302, notificationHandler.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, notificationHandler.StatusCode);
             Assert.True(notificationHandler.Results.CodigoId == 3);
         }
 
@@ -52,7 +52,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             var notificationHandler = (NotificationHandleSingle<PageResultsDomain<NotaVendaParcelaDto>>)objectResult!.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
             Assert.False(notificationHandler.ContainError, string.Join(Environment.NewLine, notificationHandler.Notifications));
-            Assert.Equal(302, notificationHandler.StatusCode);
+            Assert.Equal(StatusCodes.Status302Found, notificationHandler.StatusCode);
 
             int quantidadeRegistrosRetornada = notificationHandler.Results.QuantidadeRegistros;
             int quantidadeDeRegistrosNoBD = await RepositoryTest.GetCount();
@@ -73,7 +73,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             var notificationHandler = (NotificationHandleSingle<NotaVendaParcelaDto>)objectResult!.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
             Assert.False(notificationHandler.ContainError, string.Join(Environment.NewLine, notificationHandler.Notifications));
-            Assert.Equal(201, notificationHandler.StatusCode);
+            Assert.Equal(StatusCodes.Status201Created, notificationHandler.StatusCode);
             Assert.Equal(11, notificationHandler.Results.CodigoId);
             Assert.Equal(11, await RepositoryTest.GetCount());
         }
@@ -93,7 +93,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             var notificationHandler = (NotificationHandleSingle<NotaVendaParcelaDto>)objectResult!.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
             Assert.False(notificationHandler.ContainError, string.Join(Environment.NewLine, notificationHandler.Notifications));
-            Assert.Equal(202, notificationHandler.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, notificationHandler.StatusCode);
             Assert.Equal(12.45m, notificationHandler.Results.ValorParcela);
 
             decimal? valorParcela = notificationHandler.Results.ValorParcela;
@@ -115,7 +115,7 @@ namespace Api.Empresarial.Test.Application.EndPointDefinition.NotasFiscais.NotaV
             var notificationHandler = (NotificationHandleSingle<NotaVendaParcelaDto>)objectResult!.Value!.GetObjectPropertyValues().First(x => x.Key == "Value").Value;
 
             Assert.False(notificationHandler.ContainError, string.Join(Environment.NewLine, notificationHandler.Notifications));
-            Assert.Equal(202, notificationHandler.StatusCode);
+            Assert.Equal(StatusCodes.Status202Accepted, notificationHandler.StatusCode);
             Assert.Equal(7.615m, notificationHandler.Results.ValorParcela);
 
             decimal? valorParcela = notificationHandler.Results.ValorParcela;

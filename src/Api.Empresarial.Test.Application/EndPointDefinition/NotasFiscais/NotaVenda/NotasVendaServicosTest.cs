@@ -36,7 +36,7 @@ public sealed class NotasVendaServicosTest : BaseEndPointUnitTest<NotaVendaServi
 
         //Assert:
         Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-        Assert.Equal(302, notification.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, notification.StatusCode);
         Assert.True(notification.Results.CodigoId == 3);
     }
 
@@ -54,7 +54,7 @@ public sealed class NotasVendaServicosTest : BaseEndPointUnitTest<NotaVendaServi
 
         //Assert:
         Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-        Assert.Equal(302, notification.StatusCode);
+        Assert.Equal(StatusCodes.Status302Found, notification.StatusCode);
         Assert.True(quantidadeRegistrosReturn == quantidadeRegistrosDb, "Quantidade de registros retornados não é igual a quantidade de registros no banco de dados.");
     }
 
@@ -72,7 +72,7 @@ public sealed class NotasVendaServicosTest : BaseEndPointUnitTest<NotaVendaServi
 
         //Assert:
         Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-        Assert.Equal(201, notification.StatusCode);
+        Assert.Equal(StatusCodes.Status201Created, notification.StatusCode);
         Assert.Equal(11, notification.Results.CodigoId);
         Assert.Equal(11, await RepositoryTest.GetCount());
     }
@@ -92,7 +92,7 @@ public sealed class NotasVendaServicosTest : BaseEndPointUnitTest<NotaVendaServi
 
         //Assert:
         Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-        Assert.Equal(202, notification.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, notification.StatusCode);
         Assert.Equal(12.45M, notification.Results.ValorTotal);
 
         //Assert Banco de Dados:
@@ -115,7 +115,7 @@ public sealed class NotasVendaServicosTest : BaseEndPointUnitTest<NotaVendaServi
 
         //Assert:
         Assert.False(notification.ContainError, string.Join(Environment.NewLine, notification.Notifications));
-        Assert.Equal(202, notification.StatusCode);
+        Assert.Equal(StatusCodes.Status202Accepted, notification.StatusCode);
         Assert.Equal(7.615M, notification.Results.ValorTotal);
 
         //Assert Banco de Dados:
