@@ -94,7 +94,7 @@ namespace Api.Empresarial.Domain.Services.Base
                 _repository.Registros.RollBack();
                 _repository.Registros.Dispose();
                 notifications.AddNotificationMessage(new Notification("Erro", e.Message));
-                if (e.InnerException?.Message != "")
+                if (!string.IsNullOrEmpty(e.InnerException?.Message))
                 {
                     notifications.AddNotificationMessage(new Notification("InnerException", e.InnerException?.Message));
                 }
@@ -120,7 +120,7 @@ namespace Api.Empresarial.Domain.Services.Base
                 _repository.Registros.RollBack();
                 _repository.Registros.Dispose();
                 notifications.AddNotificationMessage(new Notification("Erro", e.Message));
-                if (e.InnerException?.Message != "")
+                if (!string.IsNullOrEmpty(e.InnerException?.Message))
                 {
                     notifications.AddNotificationMessage(new Notification("InnerException", e.InnerException?.Message));
                 }
@@ -146,7 +146,7 @@ namespace Api.Empresarial.Domain.Services.Base
                 _repository.Registros.RollBack();
                 _repository.Registros.Dispose();
                 notifications.AddNotificationMessage(new Notification("Erro", e.Message));
-                if (e.InnerException?.Message != "")
+                if (!string.IsNullOrEmpty(e.InnerException?.Message))
                 {
                     notifications.AddNotificationMessage(new Notification("InnerException", e.InnerException?.Message));
                 }
@@ -188,7 +188,7 @@ namespace Api.Empresarial.Domain.Services.Base
                 _repository.Registros.RollBack();
                 _repository.Registros.Dispose();
                 notifications.AddNotificationMessage(new Notification("Erro", e.Message));
-                if (e.InnerException?.Message != "")
+                if (!string.IsNullOrEmpty(e.InnerException?.Message))
                 {
                     notifications.AddNotificationMessage(new Notification("InnerException", e.InnerException?.Message));
                 }
@@ -247,7 +247,7 @@ namespace Api.Empresarial.Domain.Services.Base
                 _repository.Registros.RollBack();
                 _repository.Registros.Dispose();
                 notifications.AddNotificationMessage(new Notification("Erro", e.Message));
-                if (e.InnerException?.Message != "")
+                if (!string.IsNullOrEmpty(e.InnerException?.Message))
                 {
                     notifications.AddNotificationMessage(new Notification("InnerException", e.InnerException?.Message));
                 }
@@ -288,7 +288,7 @@ namespace Api.Empresarial.Domain.Services.Base
                 _repository.Registros.RollBack();
                 _repository.Registros.Dispose();
                 notifications.AddNotificationMessage(new Notification("Erro", e.Message));
-                if (e.InnerException?.Message != "")
+                if (!string.IsNullOrEmpty(e.InnerException?.Message))
                 {
                     notifications.AddNotificationMessage(new Notification("InnerException", e.InnerException?.Message));
                 }
@@ -371,7 +371,7 @@ namespace Api.Empresarial.Domain.Services.Base
                 _repository.Registros.RollBack();
                 _repository.Registros.Dispose();
                 notifications.AddNotificationMessage(new Notification("Erro", e.Message));
-                if (e.InnerException?.Message != "")
+                if (!string.IsNullOrEmpty(e.InnerException?.Message))
                 {
                     notifications.AddNotificationMessage(new Notification("InnerException", e.InnerException?.Message));
                 }
@@ -480,7 +480,7 @@ namespace Api.Empresarial.Domain.Services.Base
                 _repository.Registros.RollBack();
                 _repository.Registros.Dispose();
                 notifications.AddNotificationMessage(new Notification("Erro", e.Message));
-                if (e.InnerException?.Message != "")
+                if (!string.IsNullOrEmpty(e.InnerException?.Message))
                 {
                     notifications.AddNotificationMessage(new Notification("InnerException", e.InnerException?.Message));
                 }
