@@ -86,7 +86,10 @@ public abstract class BaseEndPointUnitTest<Domain, Dto> : BaseUnitTest
                     RepositoryTest.Add(x).GetAwaiter().GetResult();
                     RepositoryTest?.SaveChanges().GetAwaiter().GetResult();
                 }
-                catch { }
+                catch (ArgumentException)
+                {
+                    // A chave já foi gravada por outra classe de teste no mesmo banco em memória
+                }
             }
 
         });
@@ -103,7 +106,10 @@ public abstract class BaseEndPointUnitTest<Domain, Dto> : BaseUnitTest
                 repositorio.Add(x).GetAwaiter().GetResult();
                 repositorio?.SaveChanges().GetAwaiter().GetResult();
             }
-            catch { }
+            catch (ArgumentException)
+            {
+                // A chave já foi gravada por outra classe de teste no mesmo banco em memória
+            }
         });
     }
 
